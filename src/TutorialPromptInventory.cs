@@ -1,0 +1,76 @@
+using UnityEngine;
+
+// Lets player know how to access inventory once they have the wirecutters
+
+public class TutorialPromptInventory : MonoBehaviour, ISaveLoad, IManagedStrings
+{
+    public string tutorialText;
+    public string tutorialTextID;
+    public string action;
+
+    public GameObject promptUI;
+    public GameObject promptUIInstance;
+
+    public bool isActive;
+    public bool isDisplayed;
+    public bool hasBeenDisplayed;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        GameController.gc.save.RegisterSaveObject(this);
+        GameController.gc.strings.RegisterManageStringObject(this);
+
+        isDisplayed = false;
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Here isActive means the prompt is showing, not waiting. hasBeenDisplayed is what stops a
+        // repeat while the wirecutters stay in the inventory.
+        if(!isActive && !hasBeenDisplayed && GameController.gc.pc.inventory.CheckInventory("wirecutters"))
+        {
+            isActive = true;
+            isDisplayed = true;
+            CreateTutorialUI();
+        }
+
+        if (isDisplayed && Rewired.ReInput.players.GetPlayer(0).GetButtonDown("Inventory"))
+        {
+            isActive = false;
+            isDisplayed = false;
+            // TutorialPromptUseItem reads this flag to unlock its trigger.
+            hasBeenDisplayed = true;
+
+            Destroy(promptUIInstance);
+            GameController.gc.pc.state.ChangePlayerState(PlayerStateManager.PlayerState.Normal);
+        }
+    }
+
+    public void CreateTutorialUI()
+    {
+        promptUIInstance = Instantiate(promptUI);
+        promptUIInstance.GetComponent<UITutorialPrompt>().ConstructTutorialPrompt(tutorialText, action);
+        isDisplayed = true;
+        GameController.gc.pc.state.ChangePlayerState(PlayerStateManager.PlayerState.NoInput);
+    }
+
+    public void LoadStrings()
+    {
+        tutorialText = GameController.gc.strings.GetString(tutorialTextID);
+    }
+
+    public void OnSave(string file)
+    {
+        // Only isActive is saved. hasBeenDisplayed starts from its inspector value each session.
+        ES2.Save(isActive, file + "?tag=TutorialInventoryPrompt_active");
+        Debug.Log("saved TutorialInventoryPrompt_active: " + isActive);
+    }
+
+    public void OnLoad(string file)
+    {
+        isActive = ES2.Load<bool>(file + "?tag=TutorialInventoryPrompt_active");
+        Debug.Log("loaded TutorialInventoryPrompt_active: " + isActive);
+    }
+}
