@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Switches a Text between colors on pointer enter and exit.
 /// </summary>
-public class UISelectableText : MonoBehaviour
+public class UISelectableText : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler
 {
     public Color normalColor;
     public Color highlightedColor;
@@ -19,16 +19,12 @@ public class UISelectableText : MonoBehaviour
         text.color = normalColor;
     }
 
-    /// <summary>
-    /// Unity only calls this if the handler interface is implemented, and this class doesn't
-    /// declare IPointerEnterHandler.
-    /// </summary>
-    void OnPointerEnter(PointerEventData data) {
+    public void OnPointerEnter(PointerEventData data) {
         Debug.Log("Mouse entered new game");
         text.color = highlightedColor;        
     }
 
-    void OnPointerExit(PointerEventData data) {
+    public void OnPointerExit(PointerEventData data) {
         Debug.Log("Mouse exited new game");
         text.color = normalColor;
     }

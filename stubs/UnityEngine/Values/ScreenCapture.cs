@@ -1,0 +1,35 @@
+// Stand-in for the engine's ScreenCapture (writes a 1x1 placeholder PNG at the given path).
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class ScreenCapture
+    {
+        // A valid 1x1 black PNG.
+        private static readonly byte[] placeholderPng =
+        {
+            0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A, 0x00, 0x00, 0x00, 0x0D, 0x49, 0x48, 0x44, 0x52,
+            0x00, 0x00, 0x00, 0x01, 0x00, 0x00, 0x00, 0x01, 0x08, 0x02, 0x00, 0x00, 0x00, 0x90, 0x77, 0x53,
+            0xDE, 0x00, 0x00, 0x00, 0x0C, 0x49, 0x44, 0x41, 0x54, 0x78, 0x9C, 0x63, 0x60, 0x60, 0x60, 0x00,
+            0x00, 0x00, 0x04, 0x00, 0x01, 0xF6, 0x17, 0x38, 0x55, 0x00, 0x00, 0x00, 0x00, 0x49, 0x45, 0x4E,
+            0x44, 0xAE, 0x42, 0x60, 0x82
+        };
+
+        // A relative path is taken from the current directory; an existing file is overwritten.
+        public static void CaptureScreenshot(string filename)
+        {
+            CaptureScreenshot(filename, 1);
+        }
+
+        public static void CaptureScreenshot(string filename, int superSize)
+        {
+            string path = Path.GetFullPath(filename);
+            string dir = Path.GetDirectoryName(path);
+            if (!string.IsNullOrEmpty(dir))
+            {
+                Directory.CreateDirectory(dir);
+            }
+            File.WriteAllBytes(path, placeholderPng);
+        }
+    }
+}
