@@ -450,6 +450,10 @@ public static class Scenes
             MakePrompt("Prompt Zoom", go.transform, "Map Zoom").transform,
             MakePrompt("Prompt Close", go.transform, "Map").transform,
         };
+        // Zoom has no keyboard key (only the mouse wheel), so its prompt shows override text.
+        ShowControllerGlyphs zoomPrompt = map.controlPrompts[0].GetComponent<ShowControllerGlyphs>();
+        zoomPrompt.forceOverrideText = true;
+        zoomPrompt.overrideText = "Mouse Wheel";
         GameObject mapCameraObject = Make("Map Camera");
         mapCameraObject.transform.position = new Vector3(0f, 100f, 0f);
         mapCameraObject.transform.rotation = Quaternion.Euler(90f, 0f, 0f);

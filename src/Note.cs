@@ -35,6 +35,7 @@ public class Note : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoad
     void Start()
     {
         GameController.gc.strings.RegisterManageStringObject(this);
+        GameController.gc.save.RegisterSaveObject(this);
         hasBeenRead = false;
         isDisplayed = false;
         toast = GetComponent<Toast>();
