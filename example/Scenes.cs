@@ -272,10 +272,10 @@ public static class Scenes
 
         MakeCanvas("Color Overlay Canvas");
 
-        menu.optionsMenu = OptionsMenu(null, out Canvas optionsCanvas);
+        menu.optionsMenu = OptionsMenu(menuCanvas, out Canvas optionsCanvas);
         menu.optionsCanvas = optionsCanvas;
         menu.optionsMenu.fadeToBlackImage = menu.fadeToBlackImage;
-        ControlMapperObject();
+        ControlMapperObject(menu.optionsMenu);
     }
 
     /// <summary>The options menu, inactive until opened from the main or pause menu.</summary>
@@ -338,9 +338,10 @@ public static class Scenes
         return s;
     }
 
-    static void ControlMapperObject()
+    /// <summary>The control mapper, whose close action hands back to the options menu that opened it.</summary>
+    static void ControlMapperObject(UIOptionsMenu options)
     {
-        Make("ControlMapper").AddComponent<ControlMapper>();
+        Make("ControlMapper").AddComponent<ControlMapper>().onScreenClosed.AddListener(options.OnCloseControlMapper);
     }
 
     // ---- compound ----
@@ -376,9 +377,9 @@ public static class Scenes
 
         Inventory(ui);
         Map(ui);
-        PauseMenu(ui);
+        UIOptionsMenu options = PauseMenu(ui);
         DebugMenu(ui);
-        ControlMapperObject();
+        ControlMapperObject(options);
     }
 
     public static PlayerController Player()
@@ -460,7 +461,7 @@ public static class Scenes
         mapCameraObject.AddComponent<MapCamera>();
     }
 
-    static void PauseMenu(Transform ui)
+    static UIOptionsMenu PauseMenu(Transform ui)
     {
         Canvas pauseCanvas = MakeCanvas("Pause Menu", ui);
         UIPauseMenu pause = pauseCanvas.gameObject.AddComponent<UIPauseMenu>();
@@ -479,6 +480,7 @@ public static class Scenes
         pause.optionsMenu = OptionsMenu(pauseCanvas, out Canvas optionsCanvas);
         pause.optionsCanvas = optionsCanvas;
         pause.optionsMenu.fadeToBlackImage = pause.fadeToBlackImage;
+        return pause.optionsMenu;
     }
 
     static void DebugMenu(Transform ui)
