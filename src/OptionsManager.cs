@@ -91,8 +91,7 @@ public class OptionsManager : MonoBehaviour
 		GameController.gc.strings.currentLanguageFile = GameController.gc.strings.GetLanguageFile(currentLanguage);
 		GameController.gc.strings.ReadStringsFromFile(GameController.gc.strings.currentLanguageFile);
 		
-		// This is a coroutine method, and calling it without StartCoroutine runs none of its body.
-		GameController.gc.strings.LoadAllManagedStrings();
+		StartCoroutine(GameController.gc.strings.LoadAllManagedStrings());
 	}
 
 	public void ApplyOptionsOnStart()

@@ -116,4 +116,33 @@ public class OptionsTests : GameTest
         Assert.Same(pause.resumeGame.gameObject, EventSystem.current.currentSelectedGameObject);
         Assert.Equal("compound", ActiveScene);
     }
+
+    [Fact]
+    public void J6_AppliedLanguageReachesTheTableAndManagedStrings()
+    {
+        // A managed text in the menu, showing the English text it was made with.
+        Host.RegisterScene("main_menu", () =>
+        {
+            Scenes.MainMenu();
+            Scenes.MakeText("Managed", null, "Quit").gameObject.AddComponent<UIManagedText>().textStringID = "menu_quit";
+        });
+        Host.StartIn("main_menu");
+        Frame();
+
+        UIOptionsMenu o = OpenFromMainMenu();
+        o.languageButton.onClick.Invoke();
+        o.applyButton.onClick.Invoke();
+        Assert.Equal("Quitter", gc.strings.GetString("menu_quit"));
+        Assert.Same(gc.strings.gameText_Fr, gc.strings.currentLanguageFile);
+        Run(0.1f);
+        Assert.Equal("Quitter", Find<UIManagedText>().text.text);
+        Assert.Equal("Nouvelle partie", Find<UIMainMenu>().newGame.GetComponentInChildren<Text>().text);
+
+        // Objects of the game registered in the compound take the table at the end of its first frame.
+        Find<UIMainMenu>().newGame.onClick.Invoke();
+        Run(4.7f);
+        Assert.Equal("Partie sauvegardée", Find<SaveMessage>().savedTextUI.text);
+        Assert.Equal("Reprendre", Find<UIPauseMenu>().resumeGameLabel.text);
+        Assert.Null(gc.strings.GetString("no_such_id"));
+    }
 }
