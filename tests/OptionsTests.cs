@@ -145,4 +145,175 @@ public class OptionsTests : GameTest
         Assert.Equal("Reprendre", Find<UIPauseMenu>().resumeGameLabel.text);
         Assert.Null(gc.strings.GetString("no_such_id"));
     }
+
+    /// <summary>A one-page note in front of the player, with its reading screen.</summary>
+    static void NoteInView()
+    {
+        GameObject ui = Scenes.MakeUI("Note UI", null);
+        ui.AddComponent<UINote>().controlPrompts = new Transform[0];
+        Scenes.MakeImage("BG Image", ui.transform);
+        Scenes.MakeText("Note Text", ui.transform);
+        Scenes.MakeText("Page Text", ui.transform);
+        Host.MakePrefab(ui);
+        GameObject go = Scenes.Make("Note");
+        go.transform.position = new Vector3(0f, 1.6f, 1.5f);
+        go.AddComponent<BoxCollider>();
+        go.AddComponent<AudioSource>().playOnAwake = false;
+        go.AddComponent<Toast>();
+        NotePage page = go.AddComponent<NotePage>();
+        page.pageNum = 1;
+        page.textID = "note_page_2";
+        Note note = go.AddComponent<Note>();
+        note.displayNameID = "note_name";
+        note.unreadableTextID = "note_unreadable";
+        note.noteUI = ui;
+        note.methodToTrigger = "";
+    }
+
+    static void AssertPaused(UIPauseMenu pause, bool paused)
+    {
+        Assert.Equal(paused ? PlayerStateManager.PlayerState.Paused : PlayerStateManager.PlayerState.Normal, gc.pc.state.GetCurrentState());
+        Assert.Equal(paused ? 0f : 1f, Time.timeScale);
+        Assert.Equal(paused, AudioListener.pause);
+        Assert.Equal(paused, pause.menuCanvas.enabled);
+        Assert.Equal(paused, InputHost.IsMapEnabled("UI"));
+        Assert.Equal(!paused, InputHost.IsMapEnabled("Default"));
+        Assert.Equal(paused ? CursorLockMode.None : CursorLockMode.Locked, Cursor.lockState);
+    }
+
+    [Fact]
+    public void J7_PauseStopsTheGameAndGivesItBack()
+    {
+        SteamClientStandIn.Running = true;
+        Host.RegisterScene("compound", () => { Scenes.Compound(); NoteInView(); });
+        StartNewGame();
+        UIPauseMenu pause = Find<UIPauseMenu>();
+        AssertPaused(pause, false);
+        Press("Pause");
+        AssertPaused(pause, true);
+        Assert.Same(pause.resumeGame.gameObject, EventSystem.current.currentSelectedGameObject);
+        float played = gc.totalTimeThisGame;
+        Run(1f);
+        Assert.Equal(played, gc.totalTimeThisGame);
+        Press("Pause");
+        AssertPaused(pause, false);
+        Press("Pause");
+        pause.resumeGame.onClick.Invoke();
+        AssertPaused(pause, false);
+
+        // The open inventory and a note being read hold input: Pause does nothing.
+        Press("Inventory");
+        Press("Pause");
+        Assert.Equal(PlayerStateManager.PlayerState.NoInput, gc.pc.state.GetCurrentState());
+        Assert.False(pause.menuCanvas.enabled);
+        Press("Inventory");
+        Press("Interact");
+        Assert.NotNull(Find<UINote>());
+        Press("Pause");
+        Assert.Equal(PlayerStateManager.PlayerState.NoInput, gc.pc.state.GetCurrentState());
+        Assert.Equal(1f, Time.timeScale);
+        Press("Interact");
+        AssertPaused(pause, false);
+
+        // The Steam overlay pauses and resumes the game (without the menu).
+        SteamClientStandIn.RaiseOverlay(true);
+        Assert.Equal(PlayerStateManager.PlayerState.Paused, gc.pc.state.GetCurrentState());
+        Assert.Equal(0f, Time.timeScale);
+        SteamClientStandIn.RaiseOverlay(false);
+        Assert.Equal(PlayerStateManager.PlayerState.Normal, gc.pc.state.GetCurrentState());
+        Assert.Equal(1f, Time.timeScale);
+
+        pause.quitGame.onClick.Invoke();
+        Assert.True(Application.quitRequested);
+    }
+
+    [Fact]
+    public void LanguageTables_HoldTheEnglishIdsAndReadIntoAClearedTable()
+    {
+        Host.StartIn("main_menu");
+        Frame();
+        StringManager strings = gc.strings;
+        string[] english = strings.gameStrings.Keys.OrderBy(k => k).ToArray();
+        foreach (OptionsManager.Language language in Enum.GetValues(typeof(OptionsManager.Language)))
+        {
+            gc.options.currentLanguage = language;
+            gc.options.ChangeLanguage(language);
+            Assert.NotNull(strings.currentLanguageFile);
+            Assert.Equal(english, strings.gameStrings.Keys.OrderBy(k => k).ToArray());
+            Assert.DoesNotContain(strings.gameStrings.Values, string.IsNullOrEmpty);
+        }
+        Assert.Equal("Búnker", strings.GetString("map_bunker"));
+        Assert.Same(strings.gameText_Eng, strings.GetLanguageFile((OptionsManager.Language)9));
+
+        // Reading into a filled table throws on the first repeated id, hence the clearing.
+        Assert.Throws<ArgumentException>(() => strings.ReadStringsFromFile(strings.currentLanguageFile));
+
+        // A missing id and an empty text both give null.
+        strings.gameStrings.Clear();
+        strings.ReadStringsFromFile(new TextAsset("<strings><string id=\"blank\"></string><string id=\"set\">x</string></strings>"));
+        Assert.Equal("x", strings.GetString("set"));
+        Assert.Null(strings.GetString("blank"));
+        Assert.Null(strings.GetString("menu_quit"));
+    }
+
+    [Fact]
+    public void Settings_FallBackToEnglishAndDefaultsKeepScreenAndLanguage()
+    {
+        Host.StartIn("main_menu");
+        Frame();
+        OptionsManager options = gc.options;
+        string file = gc.save.optionsFileName;
+
+        // A settings file without the language tag gives English.
+        options.currentLanguage = OptionsManager.Language.Russian;
+        options.musicVolume = 0.25f;
+        options.SaveOptions();
+        ES2.Delete(file + "?tag=currentLanguage");
+        options.LoadSettingsFromFile();
+        Assert.Equal((0.25f, OptionsManager.Language.English), (options.musicVolume, options.currentLanguage));
+
+        // Defaults leave the resolution, fullscreen and language.
+        options.currentLanguage = OptionsManager.Language.Spanish;
+        options.fullscreen = false;
+        options.ChangeResolution(800, 600, 60);
+        options.sfxVolume = 0.1f;
+        options.ApplyDefaults();
+        Assert.Equal((1f, OptionsManager.Language.Spanish, false, 800),
+            (options.sfxVolume, options.currentLanguage, options.fullscreen, options.resolution.width));
+
+        // A language outside the five stays as it is when cycled.
+        UIOptionsMenu o = OpenFromMainMenu();
+        o.languageValue = (OptionsManager.Language)7;
+        o.languageButton.onClick.Invoke();
+        Assert.Equal("Language Missing", o.languageText.text);
+        Assert.Equal((OptionsManager.Language)7, options.currentLanguage);
+    }
+
+    [Fact]
+    public void SteamOverlay_PausesOnlyInPlayFromNormalWithSteamUpAtStart()
+    {
+        // Steam switched on after the boot: nothing listens to the overlay.
+        StartNewGame();
+        SteamClientStandIn.Running = true;
+        SteamClientStandIn.RaiseOverlay(true);
+        Assert.Equal(PlayerStateManager.PlayerState.Normal, gc.pc.state.GetCurrentState());
+
+        // Up at the boot: the menu ignores the overlay, and so does play while input is held.
+        Host.StartIn("main_menu");
+        Frame();
+        SteamClientStandIn.RaiseOverlay(true);
+        Assert.Equal(1f, Time.timeScale);
+        SteamClientStandIn.RaiseOverlay(false);
+        Find<UIMainMenu>().newGame.onClick.Invoke();
+        Run(4.7f);
+        Press("Inventory");
+        SteamClientStandIn.RaiseOverlay(true);
+        Assert.Equal(PlayerStateManager.PlayerState.NoInput, gc.pc.state.GetCurrentState());
+        Assert.Equal(1f, Time.timeScale);
+        Press("Inventory");
+        SteamClientStandIn.RaiseOverlay(false);
+        Assert.Equal(PlayerStateManager.PlayerState.Normal, gc.pc.state.GetCurrentState());
+        SteamClientStandIn.RaiseOverlay(true);
+        Assert.Equal(PlayerStateManager.PlayerState.Paused, gc.pc.state.GetCurrentState());
+    }
 }
