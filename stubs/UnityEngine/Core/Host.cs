@@ -484,11 +484,24 @@ namespace UnityEngine
                 {
                     if (!b.started || !b.enabled || b.destroyed)
                         continue;
-                    MethodInfo m = FindMethod(b.GetType(), "OnRenderImage");
-                    if (m != null && m.GetParameters().Length == 2)
+                    MethodInfo m = FindRenderMethod(b.GetType());
+                    if (m != null)
                         m.Invoke(b, new object[] { source, destination });
                 }
             }
+        }
+
+        // OnRenderImage takes the source and destination textures, so FindMethod (one parameter at most) misses it.
+        static MethodInfo FindRenderMethod(Type type)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
+                    null, new[] { typeof(RenderTexture), typeof(RenderTexture) }, null);
+                if (m != null)
+                    return m;
+            }
+            return null;
         }
 
         // ---- coroutines ----
