@@ -18,6 +18,7 @@ public static class Scenes
     {
         Host.RegisterScene("main_menu", MainMenu);
         Host.RegisterScene("compound", Compound);
+        Host.RegisterScene("loading", Loading);
         DeclareInput();
     }
 
@@ -341,6 +342,13 @@ public static class Scenes
     static void ControlMapperObject()
     {
         Make("ControlMapper").AddComponent<ControlMapper>();
+    }
+
+    // ---- loading ----
+
+    /// <summary>The scene SceneLoaderAsync passes through on its way to the compound; no script lives in it.</summary>
+    public static void Loading()
+    {
     }
 
     // ---- compound ----
