@@ -389,9 +389,10 @@ public static class Scenes
         player.AddComponent<PlayerStateManager>().ChangePlayerState(PlayerStateManager.PlayerState.Normal);
         AudioSource pickupAudio = player.AddComponent<AudioSource>();
         pickupAudio.playOnAwake = false;
-        player.AddComponent<PlayerInventory>();
         PlayerInteract interact = player.AddComponent<PlayerInteract>();
         interact.unlitMat = new Material(Shader.Find("Unlit/Texture"));
+        // After PlayerInteract, so the press that hands an item over does not also interact again.
+        player.AddComponent<PlayerInventory>();
         player.AddComponent<Rigidbody>().isKinematic = true;
         player.AddComponent<FirstPersonController>();
         PlayerController pc = player.AddComponent<PlayerController>();
