@@ -1,0 +1,532 @@
+using System.Linq;
+using System.Reflection;
+using Rewired;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using State = PlayerStateManager.PlayerState;
+
+public class InteractionTests : GameTest
+{
+    static GameObject toastUI;
+
+    static State PlayerState => gc.pc.state.GetCurrentState();
+
+    static UIInventory Inventory => Find<UIInventory>();
+
+    static string[] Toasts()
+    {
+        return Object.FindObjectsOfType<UIToast>().Select(t => t.GetComponentInChildren<Text>().text).ToArray();
+    }
+
+    // Starts straight in the compound with the job's objects added, as placed in the scene file.
+    static void StartCompound(System.Action objects)
+    {
+        Host.RegisterScene("compound", () =>
+        {
+            Scenes.Compound();
+            toastUI = Scenes.MakeUI("Toast UI", null);
+            toastUI.AddComponent<UIToast>();
+            Scenes.MakeText("Toast Text", toastUI.transform);
+            Host.MakePrefab(toastUI);
+            objects();
+        });
+        Host.StartIn("compound");
+        Run(0.1f);
+        gc.pc.gameObject.AddComponent<CapsuleCollider>();
+    }
+
+    // A point at eye height around the player's start, yaw degrees from straight ahead.
+    static Vector3 Spot(float yaw, float distance = 1.5f)
+    {
+        return new Vector3(0f, 1.6f, 0f) + Quaternion.Euler(0f, yaw, 0f) * Vector3.forward * distance;
+    }
+
+    static GameObject Thing(string name, float yaw, bool toast = true)
+    {
+        GameObject go = Scenes.Make(name);
+        go.transform.position = Spot(yaw);
+        go.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<AudioSource>().playOnAwake = false;
+        if (toast)
+            go.AddComponent<Toast>().toastUI = toastUI;
+        return go;
+    }
+
+    // Sets a field the scene file sets in the editor (serialized, private).
+    static void Set(object target, string field, object value)
+    {
+        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f != null)
+            {
+                f.SetValue(target, value);
+                return;
+            }
+        }
+        throw new System.MissingFieldException(field);
+    }
+
+    // A door panel hung on its hinge (the parent), facing the player's start.
+    static T MakeDoor<T>(string name, float yaw, bool locked, float distance = 1.5f) where T : Door
+    {
+        Transform hinge = Scenes.Make(name + " Hinge").transform;
+        hinge.rotation = Quaternion.Euler(0f, yaw, 0f);
+        hinge.position = Spot(yaw, distance) + hinge.right * 0.5f;
+        GameObject go = Scenes.Make(name, hinge);
+        go.transform.localPosition = new Vector3(-0.5f, 0f, 0f);
+        go.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 0.1f);
+        go.AddComponent<AudioSource>().playOnAwake = false;
+        go.AddComponent<Toast>().toastUI = toastUI;
+        T door = go.AddComponent<T>();
+        door.displayNameID = "door_name";
+        door.lockedTextID = "door_locked";
+        door.unlockingTextID = "door_unlocking";
+        door.wrongItemTextID = "door_wrong_item";
+        door.keyName = "key";
+        door.openSounds = new[] { Scenes.Clip("creak") };
+        door.closeSounds = new[] { Scenes.Clip("thud") };
+        Set(door, "openAngle", 90f);
+        Set(door, "transitionTime", 1f);
+        Set(door, "locked", locked);
+        Set(door, "doorID", name);
+        return door;
+    }
+
+    static void LookAt(Component target)
+    {
+        Vector3 d = target.transform.position - gc.pc.transform.position;
+        gc.pc.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, 0f);
+        Frame();
+    }
+
+    static void Use(Component target)
+    {
+        LookAt(target);
+        Press("Interact");
+    }
+
+    static void Give(params string[] items)
+    {
+        foreach (string item in items)
+            gc.pc.inventory.AddToInventory(new InventoryItem(item, item + " description", true, false, null));
+    }
+
+    [Fact]
+    public void J9_ToastsShowExaminingTextAndHoldInputUntilDismissed()
+    {
+        ExaminableObject crate = null;
+        StuckDoor stuck = null;
+        MainGate gate = null;
+        TrailerSign sign = null;
+        Transform bounds = null;
+        StartCompound(() =>
+        {
+            crate = Thing("Crate", 0f).AddComponent<ExaminableObject>();
+            crate.displayNameID = "examine_name";
+            crate.descriptionTextID = "examine_description";
+            crate.unLitTextID = "examine_unlit";
+            crate.needsLightToExamine = true;
+            crate.requiredLight = Scenes.Make("Lamp").AddComponent<Light>();
+            crate.requiredLight.enabled = false;
+            stuck = Thing("Stuck Door", 90f).AddComponent<StuckDoor>();
+            stuck.displayNameID = "stuck_door_name";
+            stuck.stuckTextID = "stuck_door_text";
+            stuck.stuckSound = Scenes.Clip("stuck");
+            gate = Thing("Main Gate", 180f).AddComponent<MainGate>();
+            gate.displayNameID = "main_gate_name";
+            gate.mainDescriptionTextID = "main_gate_description";
+            gate.needWayInTextID = "main_gate_need_way_in";
+            gate.fence = Scenes.Make("Fence").AddComponent<DamagedFence>();
+            DamagedFence f = gate.fence;
+            (f.displayNameID, f.unCutTextID, f.cutTextID) = ("fence_name", "fence_uncut", "fence_cut");
+            (f.usingWireCuttersTextID, f.wrongItemTextID) = ("fence_using_wirecutters", "fence_wrong_item");
+            sign = Thing("Trailer Sign", 270f, false).AddComponent<TrailerSign>();
+            sign.displayNameID = "trailer_sign_name";
+            bounds = Scenes.Make("Out Of Bounds").transform;
+            bounds.position = new Vector3(40f, 1f, 0f);
+            BoxCollider box = bounds.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 4f;
+            bounds.gameObject.AddComponent<Toast>().toastUI = toastUI;
+            bounds.gameObject.AddComponent<OutOfBoundsMessage>().messageID = "out_of_bounds";
+        });
+
+        Use(crate);
+        Assert.Equal(new[] { "It's too dark to make anything out." }, Toasts());
+        Assert.Equal(State.NoInput, PlayerState);
+        Press("Inventory");
+        Run(1f);
+        Assert.False(Inventory.active);
+        Assert.Single(Toasts());
+        Assert.Equal(State.NoInput, PlayerState);
+        Press("Interact");
+        Assert.Empty(Toasts());
+        Assert.Equal(State.Normal, PlayerState);
+
+        crate.requiredLight.enabled = true;
+        Use(crate);
+        Assert.Equal(new[] { "Nothing out of the ordinary." }, Toasts());
+        Press("Interact");
+
+        Use(stuck);
+        Assert.Equal(new[] { "It's stuck fast. It won't budge." }, Toasts());
+        AudioSource.OneShot shot = stuck.GetComponent<AudioSource>().oneShots.Single();
+        Assert.Equal((stuck.stuckSound, 0.5f), (shot.clip, shot.volumeScale));
+        Press("Interact");
+
+        Use(gate);
+        Assert.Equal(new[] { "The main gate is chained shut. I need to find another way in." }, Toasts());
+        Press("Interact");
+        gate.fence.hasBeenCut = true;
+        Use(gate);
+        Assert.Equal(new[] { "The main gate is chained shut." }, Toasts());
+        Press("Interact");
+
+        LookAt(sign);
+        Assert.Equal("Trailer Sign", Find<UIInteract>().interactText.text);
+        Press("Interact");
+        Assert.Empty(Toasts());
+        Assert.Equal(State.Normal, PlayerState);
+
+        // Once per entry: staying inside shows nothing more, leaving and coming back shows it again.
+        string outOfBounds = "There's nothing out there for me. I should turn back.";
+        gc.pc.transform.position = bounds.position;
+        Run(0.1f);
+        Assert.Equal(new[] { outOfBounds }, Toasts());
+        Press("Interact");
+        Run(1f);
+        Assert.Empty(Toasts());
+        gc.pc.transform.position = Vector3.zero;
+        Run(0.1f);
+        gc.pc.transform.position = bounds.position;
+        Run(0.1f);
+        Assert.Equal(new[] { outOfBounds }, Toasts());
+    }
+
+    static InventoryItemPickup Pickup(string item, float yaw)
+    {
+        InventoryItemPickup p = Thing(item, yaw, false).AddComponent<InventoryItemPickup>();
+        p.itemName = item;
+        p.displayNameID = "item_" + item + "_name";
+        p.descriptionID = "item_" + item + "_description";
+        return p;
+    }
+
+    [Fact]
+    public void J10_PickupsFillTheInventoryWhichHandsTheSelectedItemOver()
+    {
+        InventoryItemPickup shovel = null, oilcan = null;
+        ItemReceiver receiver = null;
+        StartCompound(() =>
+        {
+            shovel = Pickup("shovel", 0f);
+            oilcan = Pickup("oilcan", 90f);
+            receiver = Thing("Receiver", 180f, false).AddComponent<ItemReceiver>();
+        });
+        PlayerInventory inventory = gc.pc.inventory;
+        inventory.pickupSFX = Scenes.Clip("pickup");
+        UIInventory ui = Inventory;
+
+        // Empty: the empty text shows and Interact closes it.
+        Press("Inventory");
+        Assert.True(ui.active);
+        Assert.Equal("You aren't carrying anything.", ui.descriptionText.text);
+        Assert.Equal(State.NoInput, PlayerState);
+        Press("Interact");
+        Assert.False(ui.active);
+        Assert.Equal(State.Normal, PlayerState);
+
+        Use(shovel);
+        Press("Interact");
+        Run(0.4f);
+        Use(oilcan);
+        Run(0.4f);
+        Assert.Equal(new[] { "shovel", "oilcan" }, inventory.inventory.Select(i => i.name));
+        Assert.Equal(2, gc.pc.GetComponent<AudioSource>().oneShots.Count(s => s.clip == inventory.pickupSFX));
+        foreach (InventoryItemPickup p in new[] { shovel, oilcan })
+        {
+            Assert.Equal(gc.pc.transform.position, p.transform.position);
+            Assert.False(p.GetComponent<MeshRenderer>().enabled);
+            Assert.False(p.GetComponent<Collider>().enabled);
+        }
+
+        string shovelText = "A rusty shovel. Still sturdy enough to dig with.", oilText = "A small can of machine oil.";
+        Press("Inventory");
+        Assert.Equal(1, ui.currentlySelectedSlot);
+        Assert.Equal(1f, ui.transform.Find("Slot 1").localScale.x);
+        Assert.Equal(0.5f, ui.transform.Find("Slot 0").localScale.x);
+        Assert.Equal(oilText, ui.descriptionText.text);
+        Press("Next Inventory Item");
+        Assert.Equal(1, ui.currentlySelectedSlot);
+        Press("Previous Inventory Item");
+        Assert.Equal(0, ui.currentlySelectedSlot);
+        Assert.Equal(shovelText, ui.descriptionText.text);
+        InputHost.SetAxis("Mouse ScrollWheel", 1f);
+        Frame();
+        Assert.Equal(1, ui.currentlySelectedSlot);
+        InputHost.SetAxis("Mouse ScrollWheel", -1f);
+        Frame();
+        Assert.Equal(0, ui.currentlySelectedSlot);
+        Press("Inventory");
+        Assert.False(ui.active);
+        Assert.Null(ui.transform.Find("Slot 0"));
+        Assert.Equal(State.Normal, PlayerState);
+
+        Use(receiver);
+        Assert.True(ui.active);
+        Press("Previous Inventory Item");
+        Press("Interact");
+        Assert.Equal("shovel", receiver.received.name);
+        Assert.False(ui.active);
+        Assert.Equal(State.Normal, PlayerState);
+    }
+
+    [Fact]
+    public void J11_DoorsSwingAndLockedOnesTakeTheirKey()
+    {
+        Door door = null, locked = null;
+        StartCompound(() =>
+        {
+            door = MakeDoor<Door>("Shed Door", 0f, false);
+            locked = MakeDoor<Door>("Office Door", 90f, true);
+        });
+        Collider col = door.GetComponent<Collider>();
+        Transform hinge = door.transform.parent;
+
+        Use(door);
+        Run(0.6f);
+        Assert.True(door.IsBusy());
+        Assert.False(door.IsOpen());
+        Assert.False(col.enabled);
+        Run(0.5f);
+        Assert.True(door.IsOpen());
+        Assert.True(col.enabled);
+        Assert.Equal(90f, hinge.eulerAngles.y, 1);
+        Assert.NotEmpty(door.GetComponent<AudioSource>().oneShots);
+        Use(door);
+        Run(1.1f);
+        Assert.False(door.IsOpen());
+        Assert.Equal(0f, hinge.eulerAngles.y, 1);
+
+        Give("shovel", "key");
+        Use(locked);
+        Assert.Equal(new[] { "It's locked." }, Toasts());
+        Assert.True(Inventory.active);
+        Press("Previous Inventory Item");
+        Press("Interact");
+        Assert.Equal(new[] { "That doesn't fit the lock." }, Toasts());
+        Assert.False(Inventory.active);
+        Assert.Equal(State.NoInput, PlayerState);
+        Press("Interact");
+        Assert.True(locked.IsLocked());
+        Assert.Equal(State.Normal, PlayerState);
+
+        Use(locked);
+        Press("Interact");
+        Assert.Equal(new[] { "The key turns. The door is unlocked." }, Toasts());
+        Assert.False(locked.IsLocked());
+        Assert.False(locked.IsBusy());
+        Assert.Equal(new[] { "shovel" }, gc.pc.inventory.inventory.Select(i => i.name));
+        Press("Interact");
+        Use(locked);
+        Run(1.1f);
+        Assert.True(locked.IsOpen());
+    }
+
+    [Fact]
+    public void DoorRules_OpenTimeKeptKeyTrailerBarnAndMemoryLock()
+    {
+        Door timed = null, kept = null, barnA = null, barnB = null, memory = null;
+        LilianTrailerDoor trailer = null;
+        Transform trigger = null;
+        StartCompound(() =>
+        {
+            timed = MakeDoor<Door>("Timed Door", 0f, false);
+            Set(timed, "openTime", 2f);
+            kept = MakeDoor<Door>("Kept Key Door", 90f, true);
+            kept.keepKeyAfterUnlocking = true;
+            trailer = MakeDoor<LilianTrailerDoor>("Trailer Door", 180f, true);
+            trailer.keyName = "trailer_key";
+            trailer.masterKeyTextID = "trailer_door_master_key";
+            barnA = MakeDoor<Door>("Barn Door A", 270f, true);
+            barnB = MakeDoor<Door>("Barn Door B", 0f, true, 30f);
+            Scenes.Make("Barn").AddComponent<BarnDoorUnlock>().barnDoors = new[] { barnA, barnB };
+            memory = MakeDoor<Door>("Memory Door", 90f, false, 30f);
+            memory.startOpen = true;
+            trigger = Scenes.Make("Memory Lock").transform;
+            trigger.position = new Vector3(0f, 1f, -40f);
+            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
+            box.isTrigger = true;
+            box.size = Vector3.one * 4f;
+            trigger.gameObject.AddComponent<MemoryDoorLock>().door = memory;
+        });
+
+        Use(timed);
+        Run(2.8f);
+        Assert.True(timed.IsOpen());
+        Run(1.5f);
+        Assert.False(timed.IsOpen());
+        Assert.False(timed.IsBusy());
+
+        Give("trailer_master_key", "key");
+        Use(kept);
+        Press("Interact");
+        Assert.False(kept.IsLocked());
+        Assert.True(gc.pc.inventory.CheckInventory("key"));
+        Press("Interact");
+
+        // The master key gets its own answer; the trailer's own key opens it.
+        Use(trailer);
+        Press("Previous Inventory Item");
+        Press("Interact");
+        Assert.Equal(new[] { "The master key doesn't fit this trailer." }, Toasts());
+        Assert.True(trailer.IsLocked());
+        Press("Interact");
+        Give("trailer_key");
+        Use(trailer);
+        Press("Next Inventory Item");
+        Press("Interact");
+        Assert.False(trailer.IsLocked());
+        Assert.False(gc.pc.inventory.CheckInventory("trailer_key"));
+        Press("Interact");
+
+        barnA.UnlockDoor();
+        Frame();
+        Assert.False(barnB.IsLocked());
+
+        // The first entry locks the memory door and swings it shut; entering again does nothing.
+        gc.pc.transform.position = trigger.position;
+        Run(0.1f);
+        Assert.True(memory.IsLocked());
+        Run(1.1f);
+        Assert.False(memory.IsOpen());
+        gc.pc.transform.position = Vector3.zero;
+        Run(0.1f);
+        gc.pc.transform.position = trigger.position;
+        Run(0.1f);
+        Assert.False(memory.IsBusy());
+        Assert.False(memory.IsOpen());
+    }
+
+    // The padlock on its door, with its dial UI prefab as the scene file holds it.
+    static Padlock MakePadlock(Door door, params int[] code)
+    {
+        GameObject go = Scenes.Make("Padlock", door.transform);
+        go.transform.localPosition = new Vector3(0f, 0f, -0.2f);
+        go.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
+        go.AddComponent<MeshRenderer>();
+        go.AddComponent<Toast>().toastUI = toastUI;
+        Padlock padlock = go.AddComponent<Padlock>();
+        padlock.isActive = true;
+        padlock.digits = code;
+        padlock.displayNameID = "padlock_name";
+        padlock.incorrectTextID = "padlock_incorrect";
+        padlock.correctTextID = "padlock_correct";
+        GameObject ui = Scenes.MakeUI("Padlock UI", null);
+        UIPadlock dials = ui.AddComponent<UIPadlock>();
+        dials.lerpTime = 0.2f;
+        Scenes.MakeImage("ActiveButtonImage", ui.transform);
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject dial = Scenes.MakeUI("Dial " + i, ui.transform);
+            dial.GetComponent<RectTransform>().anchoredPosition = new Vector2(40f * i, 0f);
+            Set(dials, "dial" + i, dial);
+            Set(dials, "text" + i, Scenes.MakeText("Digit", dial.transform));
+        }
+        dials.controlPrompts = new[] { Scenes.MakePrompt("Prompt Confirm", ui.transform, "Confirm").transform };
+        Host.MakePrefab(ui);
+        padlock.padlockUI = ui;
+        return padlock;
+    }
+
+    static string Dials()
+    {
+        return string.Concat(Find<UIPadlock>().GetComponentsInChildren<Text>().Where(t => t.name == "Digit").Select(t => t.text));
+    }
+
+    static void PressTimes(string action, int times)
+    {
+        for (int i = 0; i < times; i++)
+            Press(action);
+    }
+
+    [Fact]
+    public void J12_PadlockDialsOpenTheDoorOnTheRightCode()
+    {
+        Door door = null;
+        Padlock padlock = null;
+        StartCompound(() =>
+        {
+            door = MakeDoor<Door>("Shed Door", 0f, true);
+            padlock = MakePadlock(door, 0, 9, 7, 6);
+        });
+
+        Use(padlock);
+        UIPadlock ui = Find<UIPadlock>();
+        Assert.Equal("8877", Dials());
+        Assert.Equal(State.NoInput, PlayerState);
+        Assert.Equal(CursorLockMode.None, Cursor.lockState);
+        Assert.True(Cursor.visible);
+        Press("Previous Inventory Item");
+        Assert.Equal(0, ui.activeButtonIndex);
+        PressTimes("DPad Up", 2);
+        Assert.Equal("0877", Dials());
+        Press("DPad Down");
+        Assert.Equal("9877", Dials());
+        Press("Confirm");
+        Assert.Null(Find<UIPadlock>());
+        Assert.Equal(new[] { "The lock doesn't open." }, Toasts());
+        Assert.True(door.IsLocked());
+        Press("Interact");
+        Assert.Equal(State.Normal, PlayerState);
+
+        Use(padlock);
+        ui = Find<UIPadlock>();
+        Assert.Equal("8877", Dials());
+        PressTimes("DPad Up", 2);
+        Press("Next Inventory Item");
+        Press("DPad Up");
+        PressTimes("Next Inventory Item", 3);
+        Assert.Equal(3, ui.activeButtonIndex);
+        Press("DPad Down");
+        Run(0.3f);
+        Assert.Equal(ui.transform.Find("Dial 4").GetComponent<RectTransform>().anchoredPosition, ui.activeButtonRect.anchoredPosition);
+        Assert.Equal("0976", Dials());
+        Press("Interact");
+        Assert.Null(Find<UIPadlock>());
+        Assert.Equal(new[] { "The padlock clicks open." }, Toasts());
+        Assert.False(door.IsLocked());
+        Assert.False(padlock.GetComponent<MeshRenderer>().enabled);
+        Assert.False(padlock.GetComponent<Collider>().enabled);
+        Press("Interact");
+        Assert.Equal(State.Normal, PlayerState);
+        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+        Use(door);
+        Run(1.1f);
+        Assert.True(door.IsOpen());
+    }
+}
+
+/// <summary>A receiver as the game's item puzzles are: Interact opens the inventory for it.</summary>
+public class ItemReceiver : MonoBehaviour, IInteractable, IReceiveInventoryItem
+{
+    public InventoryItem received;
+
+    public string GetDisplayName()
+    {
+        return "Receiver";
+    }
+
+    public void OnInteract()
+    {
+        GameController.gc.pc.inventory.OpenInventoryWithReceivingItem(this);
+    }
+
+    public void ReceiveInventoryItem(InventoryItem item)
+    {
+        received = item;
+    }
+}
