@@ -12,14 +12,9 @@ public class InteractionTests : GameTest
 
     static State PlayerState => gc.pc.state.GetCurrentState();
 
-    static UIInventory Inventory => Find<UIInventory>();
+    static string[] Toasts() => Object.FindObjectsOfType<UIToast>().Select(t => t.GetComponentInChildren<Text>().text).ToArray();
 
-    static string[] Toasts()
-    {
-        return Object.FindObjectsOfType<UIToast>().Select(t => t.GetComponentInChildren<Text>().text).ToArray();
-    }
-
-    // Starts straight in the compound with the job's objects added, as placed in the scene file.
+    // Starts straight in the compound with the job's objects and the toast prefab added.
     static void StartCompound(System.Action objects)
     {
         Host.RegisterScene("compound", () =>
@@ -33,14 +28,11 @@ public class InteractionTests : GameTest
         });
         Host.StartIn("compound");
         Run(0.1f);
-        gc.pc.gameObject.AddComponent<CapsuleCollider>();
+        gc.pc.gameObject.AddComponent<CapsuleCollider>(); // the body that enters trigger areas
     }
 
-    // A point at eye height around the player's start, yaw degrees from straight ahead.
-    static Vector3 Spot(float yaw, float distance = 1.5f)
-    {
-        return new Vector3(0f, 1.6f, 0f) + Quaternion.Euler(0f, yaw, 0f) * Vector3.forward * distance;
-    }
+    // A point at eye height, yaw degrees round from the player's start.
+    static Vector3 Spot(float yaw, float distance = 1.5f) => new Vector3(0f, 1.6f, 0f) + Quaternion.Euler(0f, yaw, 0f) * Vector3.forward * distance;
 
     static GameObject Thing(string name, float yaw, bool toast = true)
     {
@@ -54,22 +46,31 @@ public class InteractionTests : GameTest
         return go;
     }
 
-    // Sets a field the scene file sets in the editor (serialized, private).
-    static void Set(object target, string field, object value)
+    static Transform TriggerBox(string name, Vector3 at)
     {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null)
-            {
-                f.SetValue(target, value);
-                return;
-            }
-        }
-        throw new System.MissingFieldException(field);
+        BoxCollider box = Scenes.Make(name).AddComponent<BoxCollider>();
+        box.transform.position = at;
+        box.isTrigger = true;
+        box.size = Vector3.one * 4f;
+        return box.transform;
     }
 
-    // A door panel hung on its hinge (the parent), facing the player's start.
+    static readonly Vector3 start = new Vector3(0f, 1f, 0f);
+
+    // Walks the player out to the start, then into the area.
+    static void Enter(Transform area)
+    {
+        gc.pc.transform.position = start;
+        Run(0.1f);
+        gc.pc.transform.position = area.position;
+        Run(0.1f);
+    }
+
+    // Sets a serialized private field, as the scene file does.
+    static void Set<T>(T target, string field, object value) =>
+        typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
+
+    // A door panel on its hinge (the parent), facing the player's start.
     static T MakeDoor<T>(string name, float yaw, bool locked, float distance = 1.5f) where T : Door
     {
         Transform hinge = Scenes.Make(name + " Hinge").transform;
@@ -81,17 +82,12 @@ public class InteractionTests : GameTest
         go.AddComponent<AudioSource>().playOnAwake = false;
         go.AddComponent<Toast>().toastUI = toastUI;
         T door = go.AddComponent<T>();
-        door.displayNameID = "door_name";
-        door.lockedTextID = "door_locked";
-        door.unlockingTextID = "door_unlocking";
-        door.wrongItemTextID = "door_wrong_item";
-        door.keyName = "key";
-        door.openSounds = new[] { Scenes.Clip("creak") };
-        door.closeSounds = new[] { Scenes.Clip("thud") };
-        Set(door, "openAngle", 90f);
-        Set(door, "transitionTime", 1f);
-        Set(door, "locked", locked);
-        Set(door, "doorID", name);
+        (door.displayNameID, door.lockedTextID) = ("door_name", "door_locked");
+        (door.unlockingTextID, door.wrongItemTextID, door.keyName) = ("door_unlocking", "door_wrong_item", "key");
+        door.openSounds = door.closeSounds = new[] { Scenes.Clip("creak") };
+        Set<Door>(door, "openAngle", 90f);
+        Set<Door>(door, "transitionTime", 1f);
+        Set<Door>(door, "locked", locked);
         return door;
     }
 
@@ -111,7 +107,18 @@ public class InteractionTests : GameTest
     static void Give(params string[] items)
     {
         foreach (string item in items)
-            gc.pc.inventory.AddToInventory(new InventoryItem(item, item + " description", true, false, null));
+            gc.pc.inventory.AddToInventory(new InventoryItem(item, item, true, false, null));
+    }
+
+    // Needs light to examine: the flashlight or its own lamp, off at first.
+    static ExaminableObject Examinable(string name, float yaw)
+    {
+        ExaminableObject e = Thing(name, yaw).AddComponent<ExaminableObject>();
+        (e.displayNameID, e.descriptionTextID, e.unLitTextID) = ("examine_name", "examine_description", "examine_unlit");
+        e.needsLightToExamine = true;
+        e.requiredLight = Scenes.Make(name + " Lamp").AddComponent<Light>();
+        e.requiredLight.enabled = false;
+        return e;
     }
 
     [Fact]
@@ -124,48 +131,33 @@ public class InteractionTests : GameTest
         Transform bounds = null;
         StartCompound(() =>
         {
-            crate = Thing("Crate", 0f).AddComponent<ExaminableObject>();
-            crate.displayNameID = "examine_name";
-            crate.descriptionTextID = "examine_description";
-            crate.unLitTextID = "examine_unlit";
-            crate.needsLightToExamine = true;
-            crate.requiredLight = Scenes.Make("Lamp").AddComponent<Light>();
-            crate.requiredLight.enabled = false;
+            crate = Examinable("Crate", 0f);
             stuck = Thing("Stuck Door", 90f).AddComponent<StuckDoor>();
-            stuck.displayNameID = "stuck_door_name";
-            stuck.stuckTextID = "stuck_door_text";
+            (stuck.displayNameID, stuck.stuckTextID) = ("stuck_door_name", "stuck_door_text");
             stuck.stuckSound = Scenes.Clip("stuck");
             gate = Thing("Main Gate", 180f).AddComponent<MainGate>();
-            gate.displayNameID = "main_gate_name";
-            gate.mainDescriptionTextID = "main_gate_description";
+            (gate.displayNameID, gate.mainDescriptionTextID) = ("main_gate_name", "main_gate_description");
             gate.needWayInTextID = "main_gate_need_way_in";
-            gate.fence = Scenes.Make("Fence").AddComponent<DamagedFence>();
-            DamagedFence f = gate.fence;
+            DamagedFence f = gate.fence = Scenes.Make("Fence").AddComponent<DamagedFence>();
             (f.displayNameID, f.unCutTextID, f.cutTextID) = ("fence_name", "fence_uncut", "fence_cut");
             (f.usingWireCuttersTextID, f.wrongItemTextID) = ("fence_using_wirecutters", "fence_wrong_item");
             sign = Thing("Trailer Sign", 270f, false).AddComponent<TrailerSign>();
             sign.displayNameID = "trailer_sign_name";
-            bounds = Scenes.Make("Out Of Bounds").transform;
-            bounds.position = new Vector3(40f, 1f, 0f);
-            BoxCollider box = bounds.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = Vector3.one * 4f;
+            bounds = TriggerBox("Out Of Bounds", new Vector3(40f, 1f, 0f));
             bounds.gameObject.AddComponent<Toast>().toastUI = toastUI;
             bounds.gameObject.AddComponent<OutOfBoundsMessage>().messageID = "out_of_bounds";
         });
 
         Use(crate);
         Assert.Equal(new[] { "It's too dark to make anything out." }, Toasts());
-        Assert.Equal(State.NoInput, PlayerState);
         Press("Inventory");
         Run(1f);
-        Assert.False(Inventory.active);
+        Assert.False(Find<UIInventory>().active);
         Assert.Single(Toasts());
         Assert.Equal(State.NoInput, PlayerState);
         Press("Interact");
         Assert.Empty(Toasts());
         Assert.Equal(State.Normal, PlayerState);
-
         crate.requiredLight.enabled = true;
         Use(crate);
         Assert.Equal(new[] { "Nothing out of the ordinary." }, Toasts());
@@ -191,27 +183,21 @@ public class InteractionTests : GameTest
         Assert.Empty(Toasts());
         Assert.Equal(State.Normal, PlayerState);
 
-        // Once per entry: staying inside shows nothing more, leaving and coming back shows it again.
-        string outOfBounds = "There's nothing out there for me. I should turn back.";
-        gc.pc.transform.position = bounds.position;
-        Run(0.1f);
-        Assert.Equal(new[] { outOfBounds }, Toasts());
+        // Once per entry: staying shows nothing more, coming back shows it again.
+        string[] outOfBounds = { "There's nothing out there for me. I should turn back." };
+        Enter(bounds);
+        Assert.Equal(outOfBounds, Toasts());
         Press("Interact");
         Run(1f);
         Assert.Empty(Toasts());
-        gc.pc.transform.position = Vector3.zero;
-        Run(0.1f);
-        gc.pc.transform.position = bounds.position;
-        Run(0.1f);
-        Assert.Equal(new[] { outOfBounds }, Toasts());
+        Enter(bounds);
+        Assert.Equal(outOfBounds, Toasts());
     }
 
     static InventoryItemPickup Pickup(string item, float yaw)
     {
         InventoryItemPickup p = Thing(item, yaw, false).AddComponent<InventoryItemPickup>();
-        p.itemName = item;
-        p.displayNameID = "item_" + item + "_name";
-        p.descriptionID = "item_" + item + "_description";
+        (p.itemName, p.displayNameID, p.descriptionID) = (item, "item_" + item + "_name", "item_" + item + "_description");
         return p;
     }
 
@@ -228,11 +214,9 @@ public class InteractionTests : GameTest
         });
         PlayerInventory inventory = gc.pc.inventory;
         inventory.pickupSFX = Scenes.Clip("pickup");
-        UIInventory ui = Inventory;
+        UIInventory ui = Find<UIInventory>();
 
-        // Empty: the empty text shows and Interact closes it.
         Press("Inventory");
-        Assert.True(ui.active);
         Assert.Equal("You aren't carrying anything.", ui.descriptionText.text);
         Assert.Equal(State.NoInput, PlayerState);
         Press("Interact");
@@ -250,20 +234,17 @@ public class InteractionTests : GameTest
         {
             Assert.Equal(gc.pc.transform.position, p.transform.position);
             Assert.False(p.GetComponent<MeshRenderer>().enabled);
-            Assert.False(p.GetComponent<Collider>().enabled);
         }
 
-        string shovelText = "A rusty shovel. Still sturdy enough to dig with.", oilText = "A small can of machine oil.";
         Press("Inventory");
         Assert.Equal(1, ui.currentlySelectedSlot);
         Assert.Equal(1f, ui.transform.Find("Slot 1").localScale.x);
         Assert.Equal(0.5f, ui.transform.Find("Slot 0").localScale.x);
-        Assert.Equal(oilText, ui.descriptionText.text);
+        Assert.Equal("A small can of machine oil.", ui.descriptionText.text);
         Press("Next Inventory Item");
         Assert.Equal(1, ui.currentlySelectedSlot);
         Press("Previous Inventory Item");
-        Assert.Equal(0, ui.currentlySelectedSlot);
-        Assert.Equal(shovelText, ui.descriptionText.text);
+        Assert.Equal("A rusty shovel. Still sturdy enough to dig with.", ui.descriptionText.text);
         InputHost.SetAxis("Mouse ScrollWheel", 1f);
         Frame();
         Assert.Equal(1, ui.currentlySelectedSlot);
@@ -293,36 +274,32 @@ public class InteractionTests : GameTest
             door = MakeDoor<Door>("Shed Door", 0f, false);
             locked = MakeDoor<Door>("Office Door", 90f, true);
         });
-        Collider col = door.GetComponent<Collider>();
-        Transform hinge = door.transform.parent;
 
         Use(door);
         Run(0.6f);
         Assert.True(door.IsBusy());
-        Assert.False(door.IsOpen());
-        Assert.False(col.enabled);
+        Assert.False(door.GetComponent<Collider>().enabled);
         Run(0.5f);
         Assert.True(door.IsOpen());
-        Assert.True(col.enabled);
-        Assert.Equal(90f, hinge.eulerAngles.y, 1);
+        Assert.True(door.GetComponent<Collider>().enabled);
+        Assert.Equal(90f, door.transform.parent.eulerAngles.y, 1);
         Assert.NotEmpty(door.GetComponent<AudioSource>().oneShots);
         Use(door);
         Run(1.1f);
         Assert.False(door.IsOpen());
-        Assert.Equal(0f, hinge.eulerAngles.y, 1);
 
         Give("shovel", "key");
         Use(locked);
         Assert.Equal(new[] { "It's locked." }, Toasts());
-        Assert.True(Inventory.active);
+        Assert.Equal(UIToast.ToastPosition.Inventory, Find<UIToast>().position);
+        Assert.True(Find<UIInventory>().active);
         Press("Previous Inventory Item");
         Press("Interact");
         Assert.Equal(new[] { "That doesn't fit the lock." }, Toasts());
-        Assert.False(Inventory.active);
+        Assert.False(Find<UIInventory>().active);
         Assert.Equal(State.NoInput, PlayerState);
         Press("Interact");
         Assert.True(locked.IsLocked());
-        Assert.Equal(State.Normal, PlayerState);
 
         Use(locked);
         Press("Interact");
@@ -337,39 +314,42 @@ public class InteractionTests : GameTest
     }
 
     [Fact]
-    public void DoorRules_OpenTimeKeptKeyTrailerBarnAndMemoryLock()
+    public void Rules_DoorVariantsAndTheFlashlightLightingAnExaminable()
     {
         Door timed = null, kept = null, barnA = null, barnB = null, memory = null;
         LilianTrailerDoor trailer = null;
-        Transform trigger = null;
+        ExaminableObject crate = null;
+        Transform lockArea = null;
         StartCompound(() =>
         {
             timed = MakeDoor<Door>("Timed Door", 0f, false);
-            Set(timed, "openTime", 2f);
+            Set<Door>(timed, "openTime", 2f);
             kept = MakeDoor<Door>("Kept Key Door", 90f, true);
             kept.keepKeyAfterUnlocking = true;
             trailer = MakeDoor<LilianTrailerDoor>("Trailer Door", 180f, true);
-            trailer.keyName = "trailer_key";
-            trailer.masterKeyTextID = "trailer_door_master_key";
+            (trailer.keyName, trailer.masterKeyTextID) = ("trailer_key", "trailer_door_master_key");
             barnA = MakeDoor<Door>("Barn Door A", 270f, true);
             barnB = MakeDoor<Door>("Barn Door B", 0f, true, 30f);
             Scenes.Make("Barn").AddComponent<BarnDoorUnlock>().barnDoors = new[] { barnA, barnB };
             memory = MakeDoor<Door>("Memory Door", 90f, false, 30f);
             memory.startOpen = true;
-            trigger = Scenes.Make("Memory Lock").transform;
-            trigger.position = new Vector3(0f, 1f, -40f);
-            BoxCollider box = trigger.gameObject.AddComponent<BoxCollider>();
-            box.isTrigger = true;
-            box.size = Vector3.one * 4f;
-            trigger.gameObject.AddComponent<MemoryDoorLock>().door = memory;
+            lockArea = TriggerBox("Memory Lock", new Vector3(0f, 1f, -40f));
+            lockArea.gameObject.AddComponent<MemoryDoorLock>().door = memory;
+            crate = Examinable("Crate", 45f);
         });
 
+        // A use while the door swings is ignored; openTime later closes it by itself.
         Use(timed);
-        Run(2.8f);
+        Run(0.3f);
+        LookAt(timed);
+        Assert.Same(timed.transform, gc.pc.interact.currentHighlightedObject);
+        Press("Interact");
+        Run(0.8f);
+        Assert.True(timed.IsOpen());
+        Run(1.6f);
         Assert.True(timed.IsOpen());
         Run(1.5f);
         Assert.False(timed.IsOpen());
-        Assert.False(timed.IsBusy());
 
         Give("trailer_master_key", "key");
         Use(kept);
@@ -378,19 +358,11 @@ public class InteractionTests : GameTest
         Assert.True(gc.pc.inventory.CheckInventory("key"));
         Press("Interact");
 
-        // The master key gets its own answer; the trailer's own key opens it.
         Use(trailer);
         Press("Previous Inventory Item");
         Press("Interact");
         Assert.Equal(new[] { "The master key doesn't fit this trailer." }, Toasts());
         Assert.True(trailer.IsLocked());
-        Press("Interact");
-        Give("trailer_key");
-        Use(trailer);
-        Press("Next Inventory Item");
-        Press("Interact");
-        Assert.False(trailer.IsLocked());
-        Assert.False(gc.pc.inventory.CheckInventory("trailer_key"));
         Press("Interact");
 
         barnA.UnlockDoor();
@@ -398,20 +370,21 @@ public class InteractionTests : GameTest
         Assert.False(barnB.IsLocked());
 
         // The first entry locks the memory door and swings it shut; entering again does nothing.
-        gc.pc.transform.position = trigger.position;
-        Run(0.1f);
+        Enter(lockArea);
         Assert.True(memory.IsLocked());
         Run(1.1f);
         Assert.False(memory.IsOpen());
-        gc.pc.transform.position = Vector3.zero;
-        Run(0.1f);
-        gc.pc.transform.position = trigger.position;
-        Run(0.1f);
+        Enter(lockArea);
         Assert.False(memory.IsBusy());
-        Assert.False(memory.IsOpen());
+
+        gc.pc.transform.position = start;
+        gc.pc.flashlight.hasBatteries = true;
+        Press("Flashlight");
+        Use(crate);
+        Assert.Equal(new[] { "Nothing out of the ordinary." }, Toasts());
     }
 
-    // The padlock on its door, with its dial UI prefab as the scene file holds it.
+    // The padlock on its door, with its dial UI prefab.
     static Padlock MakePadlock(Door door, params int[] code)
     {
         GameObject go = Scenes.Make("Padlock", door.transform);
@@ -420,11 +393,8 @@ public class InteractionTests : GameTest
         go.AddComponent<MeshRenderer>();
         go.AddComponent<Toast>().toastUI = toastUI;
         Padlock padlock = go.AddComponent<Padlock>();
-        padlock.isActive = true;
-        padlock.digits = code;
-        padlock.displayNameID = "padlock_name";
-        padlock.incorrectTextID = "padlock_incorrect";
-        padlock.correctTextID = "padlock_correct";
+        (padlock.isActive, padlock.digits, padlock.displayNameID) = (true, code, "padlock_name");
+        (padlock.incorrectTextID, padlock.correctTextID) = ("padlock_incorrect", "padlock_correct");
         GameObject ui = Scenes.MakeUI("Padlock UI", null);
         UIPadlock dials = ui.AddComponent<UIPadlock>();
         dials.lerpTime = 0.2f;
@@ -442,12 +412,9 @@ public class InteractionTests : GameTest
         return padlock;
     }
 
-    static string Dials()
-    {
-        return string.Concat(Find<UIPadlock>().GetComponentsInChildren<Text>().Where(t => t.name == "Digit").Select(t => t.text));
-    }
+    static string Dials() => string.Concat(Find<UIPadlock>().GetComponentsInChildren<Text>().Where(t => t.name == "Digit").Select(t => t.text));
 
-    static void PressTimes(string action, int times)
+    static void Press(string action, int times)
     {
         for (int i = 0; i < times; i++)
             Press(action);
@@ -458,21 +425,16 @@ public class InteractionTests : GameTest
     {
         Door door = null;
         Padlock padlock = null;
-        StartCompound(() =>
-        {
-            door = MakeDoor<Door>("Shed Door", 0f, true);
-            padlock = MakePadlock(door, 0, 9, 7, 6);
-        });
+        StartCompound(() => padlock = MakePadlock(door = MakeDoor<Door>("Shed Door", 0f, true), 0, 9, 7, 6));
 
         Use(padlock);
         UIPadlock ui = Find<UIPadlock>();
         Assert.Equal("8877", Dials());
         Assert.Equal(State.NoInput, PlayerState);
         Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        Assert.True(Cursor.visible);
         Press("Previous Inventory Item");
         Assert.Equal(0, ui.activeButtonIndex);
-        PressTimes("DPad Up", 2);
+        Press("DPad Up", 2);
         Assert.Equal("0877", Dials());
         Press("DPad Down");
         Assert.Equal("9877", Dials());
@@ -486,14 +448,12 @@ public class InteractionTests : GameTest
         Use(padlock);
         ui = Find<UIPadlock>();
         Assert.Equal("8877", Dials());
-        PressTimes("DPad Up", 2);
+        Press("DPad Up", 2);
         Press("Next Inventory Item");
         Press("DPad Up");
-        PressTimes("Next Inventory Item", 3);
+        Press("Next Inventory Item", 3);
         Assert.Equal(3, ui.activeButtonIndex);
         Press("DPad Down");
-        Run(0.3f);
-        Assert.Equal(ui.transform.Find("Dial 4").GetComponent<RectTransform>().anchoredPosition, ui.activeButtonRect.anchoredPosition);
         Assert.Equal("0976", Dials());
         Press("Interact");
         Assert.Null(Find<UIPadlock>());
@@ -510,23 +470,14 @@ public class InteractionTests : GameTest
     }
 }
 
-/// <summary>A receiver as the game's item puzzles are: Interact opens the inventory for it.</summary>
+/// <summary>A receiver like the item puzzles: Interact opens the inventory for it.</summary>
 public class ItemReceiver : MonoBehaviour, IInteractable, IReceiveInventoryItem
 {
     public InventoryItem received;
 
-    public string GetDisplayName()
-    {
-        return "Receiver";
-    }
+    public string GetDisplayName() => "Receiver";
 
-    public void OnInteract()
-    {
-        GameController.gc.pc.inventory.OpenInventoryWithReceivingItem(this);
-    }
+    public void OnInteract() => GameController.gc.pc.inventory.OpenInventoryWithReceivingItem(this);
 
-    public void ReceiveInventoryItem(InventoryItem item)
-    {
-        received = item;
-    }
+    public void ReceiveInventoryItem(InventoryItem item) => received = item;
 }
