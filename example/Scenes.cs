@@ -19,6 +19,8 @@ public static class Scenes
         Host.RegisterScene("main_menu", MainMenu);
         Host.RegisterScene("compound", Compound);
         DeclareInput();
+        Host.RegisterScene("credits", Credits);
+        Host.RegisterScene("demo_end", DemoEnd);
     }
 
     static void DeclareInput()
@@ -494,5 +496,45 @@ public static class Scenes
         MakeButton("Jumping", go.transform, debug.DebugAllowJumping);
         MakeButton("Fly Cam", go.transform, debug.DebugEnableFlyCam);
         MakeButton("Super Speed", go.transform, debug.DebugSuperSpeed);
+    }
+
+    // ---- credits and demo_end ----
+
+    /// <summary>A timeline asset: the director plays it for its length.</summary>
+    public class Timeline : UnityEngine.Playables.PlayableAsset
+    {
+        public double length;
+
+        public override double duration
+        {
+            get { return length; }
+        }
+    }
+
+    /// <summary>The end credits: the results texts and the credits timeline.</summary>
+    public static void Credits()
+    {
+        InputManagerObject();
+        Canvas canvas = MakeCanvas("Credits Canvas");
+        EndCredits credits = canvas.gameObject.AddComponent<EndCredits>();
+        canvas.gameObject.AddComponent<UnityEngine.Playables.PlayableDirector>().playableAsset = new Timeline { length = 60 };
+        credits.creditTexts = new Text[5];
+        for (int i = 0; i < credits.creditTexts.Length; i++)
+            credits.creditTexts[i] = MakeText("Credit " + (i + 1), canvas.transform);
+        credits.resultsText = MakeText("Results", canvas.transform);
+        credits.timeText = MakeText("Total Time", canvas.transform);
+        credits.tapesText = MakeText("Tapes Found", canvas.transform);
+        credits.continueText = MakeText("Continue", canvas.transform);
+    }
+
+    /// <summary>The end of the demo: a menu whose button quits.</summary>
+    public static void DemoEnd()
+    {
+        InputManagerObject();
+        Canvas menuCanvas = MakeCanvas("Menu Canvas");
+        UIDemoMenu menu = menuCanvas.gameObject.AddComponent<UIDemoMenu>();
+        menu.menuCanvas = menuCanvas;
+        menu.overlayCanvas = MakeCanvas("Overlay Canvas");
+        menu.quitGame = MakeButton("Quit", menuCanvas.transform, menu.QuitGame);
     }
 }
