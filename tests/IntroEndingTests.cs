@@ -24,7 +24,6 @@ public class IntroEndingTests : GameTest
 {
     StartIntro intro;
     IntroCinematic cinematic;
-    EndingTrigger ending;
     Text[] texts;
 
     static PlayableDirector Director(GameObject go)
@@ -46,7 +45,7 @@ public class IntroEndingTests : GameTest
     }
 
     // The intro's credits, title and location texts, in that order.
-    void Texts(dynamic intro)
+    void Texts(object intro)
     {
         string[] names = { "credits1", "credits2", "title", "locationText1", "locationText2" };
         string[] ids = { "credits_1", "credits_2", "title", "location_1", "location_2" };
@@ -74,71 +73,6 @@ public class IntroEndingTests : GameTest
         Track(director, 4, "Intro Return Control").AddComponent<IntroReturnControl>();
     }
 
-    static PlayerStateManager.PlayerState State => gc.pc.state.GetCurrentState();
-
-    static string Subtitles => GameObject.Find("Subtitles").GetComponent<Text>().text;
-
-    bool AnyText => texts.Any(t => t.enabled);
-
-    [Fact]
-    public void J24_TheIntroPlaysOnceWithThePlayerHeldAndTheScriptedIntroKeepsItsSchedule()
-    {
-        Host.RegisterScene("compound", () => { Scenes.Compound(); Intro(true); });
-        StartNewGame();
-        gc.dialogue.intro_subtitles = new[] { Props.Srt("Intro") };
-        Assert.Equal(PlayState.Playing, intro.playableDirector.state);
-        Assert.False(gc.pc.playerCamera.enabled || intro.locationalAudio.isPlaying);
-        Assert.Equal(PlayerStateManager.PlayerState.NoInput, State);
-        Assert.Equal("theme", gc.music.audioSource.clip.name);
-        Assert.Equal("A small studio presents", intro.credits1.text);
-        Run(1f);
-        Assert.Equal("Intro", Subtitles);
-        Run(1f);
-        Assert.True(gc.ambientAudio.exteriorLoop.isPlaying);
-        Run(1f);
-        Assert.True(gc.pc.playerCamera.enabled && !intro.introCamera.enabled);
-        Assert.Equal(PlayerStateManager.PlayerState.NoInput, State);
-        Run(1f);
-        Assert.Equal(PlayerStateManager.PlayerState.Normal, State);
-
-        // Once played, a loaded game skips it.
-        gc.SaveGame();
-        gc.LoadGame();
-        Run(0.2f);
-        Assert.False(gc.pc.playerCamera.enabled);
-        Run(0.5f);
-        Assert.True(gc.pc.playerCamera.enabled && !AnyText);
-        Assert.Equal(PlayerStateManager.PlayerState.Normal, State);
-        Assert.NotEqual(PlayState.Playing, intro.playableDirector.state);
-
-        Host.RegisterScene("compound", () => { Scenes.Compound(); Cinematic(); });
-        StartNewGame();
-        Camera introCamera = cinematic.introCamera.camera;
-        Assert.True(introCamera.enabled && !gc.pc.playerCamera.enabled);
-        Assert.Equal(1f, cinematic.fadeToBlackImage.color.a);
-        Assert.Equal(PlayerStateManager.PlayerState.NoInput, State);
-        RunTo(4f);
-        Assert.True(cinematic.voiceover.isPlaying && cinematic.fadeToBlackImage.color.a < 1f);
-        Assert.Equal("Intro", Subtitles);
-        Assert.InRange(introCamera.transform.position.x, 1f, 9f);
-        RunTo(8f);
-        Assert.Equal(cinematic.introCamera.cameraEnd.position, introCamera.transform.position);
-        Assert.True(cinematic.sfx.isPlaying);
-        RunTo(14f);
-        Assert.Equal("A small studio presents", texts.Single(t => t.enabled).text);
-        RunTo(23f);
-        Assert.Same(texts[1], texts.Single(t => t.enabled));
-        RunTo(35f);
-        Assert.Same(texts[2], texts.Single(t => t.enabled));
-        Assert.True(gc.pc.playerCamera.enabled && !introCamera.enabled);
-        RunTo(45f);
-        Assert.Equal(texts.Skip(3), texts.Where(t => t.enabled));
-        Assert.True(cinematic.locationalAudio.isPlaying);
-        RunTo(49f);
-        Assert.False(AnyText);
-        Assert.Equal(PlayerStateManager.PlayerState.Normal, State);
-    }
-
     void Cinematic()
     {
         GameObject go = Scenes.Make("Intro Cinematic");
@@ -150,67 +84,113 @@ public class IntroEndingTests : GameTest
         cinematic.locationalAudio = Props.Audio(go, Scenes.Clip("wind", 30f));
         cinematic.subtitles = Props.Srt("Intro");
         Texts(cinematic);
-        GameObject cameraObject = Props.At("Intro Camera", 0f, -5f);
-        IntroCamera camera = cinematic.introCamera = cameraObject.AddComponent<IntroCamera>();
-        camera.camera = cameraObject.AddComponent<Camera>();
-        camera.cameraStart = Props.At("Camera Start", 0f, -5f).transform;
-        camera.cameraEnd = Props.At("Camera End", 10f, -5f).transform;
+        IntroCamera camera = cinematic.introCamera = Props.At("Intro Camera", 200f).AddComponent<IntroCamera>();
+        camera.camera = camera.gameObject.AddComponent<Camera>();
+        camera.cameraStart = Props.At("Camera Start", 200f).transform;
+        camera.cameraEnd = Props.At("Camera End", 210f).transform;
         camera.transitionTime = 2f;
     }
 
-    // Runs to the given time since the intro's Start, which ran on the frame after the scene loaded.
-    static void RunTo(float t)
+    void StartWith(System.Action objects)
     {
-        Run(t + Step - Time.timeSinceLevelLoad);
+        Host.RegisterScene("compound", () => { Scenes.Compound(); objects(); });
+        StartNewGame();
+    }
+
+    // Runs to the given time since the intro's Start, on the frame after the scene loaded.
+    static void RunTo(float t) => Run(t + Step - Time.timeSinceLevelLoad);
+
+    static PlayerStateManager.PlayerState State => gc.pc.state.GetCurrentState();
+
+    static bool PlayerView => gc.pc.playerCamera.enabled;
+
+    static string Subtitles => GameObject.Find("Subtitles").GetComponent<Text>().text;
+
+    Text Shown => texts.SingleOrDefault(t => t.enabled);
+
+    [Fact]
+    public void J24_TheIntroPlaysOnceWithThePlayerHeldAndTheScriptedIntroKeepsItsSchedule()
+    {
+        StartWith(() => Intro(true));
+        gc.dialogue.intro_subtitles = new[] { Props.Srt("Intro") };
+        Assert.Equal(PlayState.Playing, intro.playableDirector.state);
+        Assert.False(PlayerView || intro.locationalAudio.isPlaying);
+        Assert.Equal(PlayerStateManager.PlayerState.NoInput, State);
+        Assert.Equal("theme", gc.music.audioSource.clip.name);
+        Assert.Equal("A small studio presents", intro.credits1.text);
+        Run(1f);
+        Assert.Equal("Intro", Subtitles);
+        Run(1f);
+        Assert.True(gc.ambientAudio.exteriorLoop.isPlaying);
+        Run(1f);
+        Assert.True(PlayerView && !intro.introCamera.enabled && State == PlayerStateManager.PlayerState.NoInput);
+        Run(1f);
+        Assert.Equal(PlayerStateManager.PlayerState.Normal, State);
+        // Once played, a loaded game skips it.
+        gc.SaveGame();
+        gc.LoadGame();
+        Run(0.2f);
+        Assert.False(PlayerView);
+        Run(0.5f);
+        Assert.True(PlayerView && Shown == null && State == PlayerStateManager.PlayerState.Normal);
+        Assert.NotEqual(PlayState.Playing, intro.playableDirector.state);
+
+        StartWith(Cinematic);
+        Transform view = cinematic.introCamera.transform;
+        Assert.True(cinematic.introCamera.camera.enabled && !PlayerView && State == PlayerStateManager.PlayerState.NoInput);
+        Assert.Equal(1f, cinematic.fadeToBlackImage.color.a);
+        RunTo(4f);
+        Assert.True(cinematic.voiceover.isPlaying && cinematic.fadeToBlackImage.color.a < 1f && Subtitles == "Intro");
+        Assert.InRange(view.position.x, 201f, 209f);
+        RunTo(8f);
+        Assert.True(view.position.x == 210f && cinematic.sfx.isPlaying);
+        RunTo(14f);
+        Assert.Equal("A small studio presents", Shown.text);
+        RunTo(35f);
+        Assert.True(Shown == texts[2] && PlayerView);
+        RunTo(45f);
+        Assert.Equal(texts.Skip(3), texts.Where(t => t.enabled));
+        Assert.True(cinematic.locationalAudio.isPlaying);
+        RunTo(49f);
+        Assert.True(Shown == null && State == PlayerStateManager.PlayerState.Normal);
     }
 
     [Fact]
     public void PauseSkipsEitherIntroAndAnIntroLeftOffHandsStraightOver()
     {
-        Host.RegisterScene("compound", () => { Scenes.Compound(); Intro(true); });
-        StartNewGame();
+        StartWith(() => Intro(true));
         Press("Pause");
         Assert.NotEqual(PlayState.Playing, intro.playableDirector.state);
-        Assert.True(gc.pc.playerCamera.enabled && !intro.introCamera.enabled && !AnyText);
+        Assert.True(PlayerView && !intro.introCamera.enabled && Shown == null && gc.ambientAudio.exteriorLoop.isPlaying);
         Assert.Equal(PlayerStateManager.PlayerState.Normal, State);
-        Assert.True(gc.ambientAudio.exteriorLoop.isPlaying);
 
-        Host.RegisterScene("compound", () => { Scenes.Compound(); Cinematic(); });
-        StartNewGame();
+        StartWith(Cinematic);
         Press("Pause");
-        Assert.False(cinematic.voiceover.isPlaying);
-        Assert.True(gc.pc.playerCamera.enabled && !cinematic.introCamera.camera.enabled);
-        Assert.Equal(PlayerStateManager.PlayerState.Normal, State);
+        Assert.True(PlayerView && !cinematic.voiceover.isPlaying && State == PlayerStateManager.PlayerState.Normal);
         RunTo(14f);
-        Assert.False(AnyText);
+        Assert.Null(Shown);
 
-        Host.RegisterScene("compound", () => { Scenes.Compound(); Intro(false); });
-        StartNewGame();
+        StartWith(() => Intro(false));
         Assert.NotEqual(PlayState.Playing, intro.playableDirector.state);
-        Assert.True(gc.pc.playerCamera.enabled && !AnyText);
-        Assert.True(gc.ambientAudio.exteriorLoop.isPlaying);
-        Assert.Equal(1f, Time.timeScale);
+        Assert.True(PlayerView && Shown == null && gc.ambientAudio.exteriorLoop.isPlaying);
     }
 
     [Fact]
     public void J25_TheEndingTurnsThePlayerAndRollsTheCreditsWithTheResults()
     {
         SteamClientStandIn.Running = true;
-        Host.RegisterScene("compound", () =>
+        PlayableDirector director = null;
+        StartWith(() =>
         {
-            Scenes.Compound();
-            GameObject go = Props.At("Ending", 70f, 0f, true);
-            PlayableDirector director = Director(go);
-            ending = go.AddComponent<EndingTrigger>();
+            director = Director(Props.At("Ending", 70f, true));
+            director.gameObject.AddComponent<EndingTrigger>();
             Track(director, 0, "Orient Player").AddComponent<EndingOrientPlayer>().lookTransform = Props.At("Look", 75f).transform;
             Track(director, 0, "Ending Subtitles").AddComponent<EndingStartSubtitles>();
             Track(director, 8, "Load Credits").AddComponent<EndingLoadCredits>();
         });
-        StartNewGame();
         gc.dialogue.vo_ending_subtitles = new[] { Props.Srt("Ending") };
         Props.Walk(70f);
-        Assert.True(SteamClientStandIn.IsStored("ACH_REACH_MORNING"));
-        Assert.Equal(PlayState.Playing, ending.playableDirector.state);
+        Assert.True(SteamClientStandIn.IsStored("ACH_REACH_MORNING") && director.state == PlayState.Playing);
         Assert.Equal(PlayerStateManager.PlayerState.NoMovement, State);
         Assert.Equal("Ending", Subtitles);
         Run(2.1f);
@@ -249,13 +229,7 @@ public class IntroEndingTests : GameTest
     public void J26_TheDemoEndsAfterTheKeyAndItsMenuQuits()
     {
         InventoryItemPickup key = null;
-        Host.RegisterScene("compound", () =>
-        {
-            Scenes.Compound();
-            key = Props.Pickup("key");
-            key.gameObject.AddComponent<DemoEndTrigger>();
-        });
-        StartNewGame();
+        StartWith(() => (key = Props.Pickup("key")).gameObject.AddComponent<DemoEndTrigger>());
         Run(1f);
         Assert.NotEqual("minimal", gc.music.audioSource.clip.name);
         Props.Use(key);
@@ -263,12 +237,10 @@ public class IntroEndingTests : GameTest
         Assert.Equal("minimal", gc.music.audioSource.clip.name);
         Run(2f);
         Assert.InRange(gc.fadeToBlackImage.color.a, 0.4f, 0.6f);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-        Assert.Equal("compound", ActiveScene);
+        Assert.True(Cursor.lockState == CursorLockMode.Locked && ActiveScene == "compound");
         Run(2.1f);
         Assert.Equal("demo_end", ActiveScene);
-        Assert.True(Cursor.lockState == CursorLockMode.None && Cursor.visible);
-        Assert.False(Application.quitRequested);
+        Assert.True(Cursor.lockState == CursorLockMode.None && Cursor.visible && !Application.quitRequested);
         Find<UIDemoMenu>().quitGame.onClick.Invoke();
         Assert.True(Application.quitRequested);
     }

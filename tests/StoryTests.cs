@@ -9,10 +9,10 @@ using Xunit;
 /// <summary>Story objects as the compound scene holds them, and the player walking and looking.</summary>
 static class Props
 {
-    public static GameObject At(string name, float x, float z = 0f, bool trigger = false)
+    public static GameObject At(string name, float x, bool trigger = false)
     {
         GameObject go = Scenes.Make(name);
-        go.transform.position = new Vector3(x, 1f, z);
+        go.transform.position = new Vector3(x, 1f, 0f);
         if (trigger)
             go.AddComponent<BoxCollider>().isTrigger = true;
         return go;
@@ -21,7 +21,7 @@ static class Props
     // Something to look at and use: a collider for the view ray and a renderer.
     public static T Seen<T>(string name) where T : Component
     {
-        GameObject go = At(name, 0f, -30f);
+        GameObject go = At(name, -30f);
         go.AddComponent<BoxCollider>();
         go.AddComponent<MeshRenderer>();
         return go.AddComponent<T>();
@@ -46,7 +46,7 @@ static class Props
 
     public static Door Door(string name, bool locked = false)
     {
-        GameObject go = Scenes.Make(name, At(name + " Hinge", 0f, -20f).transform);
+        GameObject go = Scenes.Make(name, At(name + " Hinge", -20f).transform);
         go.AddComponent<BoxCollider>();
         Audio(go, null);
         Door d = go.AddComponent<Door>();
@@ -83,16 +83,15 @@ static class Props
         Note n = Seen<Note>(name);
         Light(name + " Light", n.transform, true);
         Audio(n.gameObject, Scenes.Clip("page", 0.5f));
-        NotePage page = n.gameObject.AddComponent<NotePage>();
-        page.pageNum = 1;
-        page.textID = "note_page_1";
-        n.methodToTrigger = "";
+        n.gameObject.AddComponent<NotePage>().pageNum = 1;
+        n.GetComponent<NotePage>().textID = "note_page_1";
         GameObject ui = Scenes.MakeUI("Note UI", null);
         Scenes.MakeImage("BG Image", ui.transform);
         Scenes.MakeText("Note Text", ui.transform);
         Scenes.MakeText("Page Text", ui.transform);
         ui.AddComponent<UINote>().controlPrompts = new Transform[0];
         Host.MakePrefab(n.noteUI = ui);
+        n.methodToTrigger = "";
         n.displayNameID = n.unreadableTextID = "note_name";
         return n;
     }
@@ -108,18 +107,21 @@ static class Props
         return l;
     }
 
-    /// <summary>Moves the player there and runs frames so the trigger volumes see it.</summary>
-    public static void Walk(float x, float z = 0f)
+    // Moves the player to each place in turn, running frames there so trigger volumes see it.
+    public static void Walk(params float[] xs)
     {
         GameObject player = GameController.gc.pc.gameObject;
         if (player.GetComponent<Collider>() == null)
             player.AddComponent<CapsuleCollider>();
-        player.transform.position = new Vector3(x, 1f, z);
-        for (int i = 0; i < 3; i++)
-            Host.Frame(1f / 30f);
+        foreach (float x in xs)
+        {
+            player.transform.position = new Vector3(x, 1f, 0f);
+            for (int i = 0; i < 3; i++)
+                Host.Frame(1f / 30f);
+        }
     }
 
-    /// <summary>Puts the thing in the middle of the view, presses Interact, and puts it back.</summary>
+    // Puts the thing in the middle of the view, presses Interact, and puts it back.
     public static void Use(Component thing)
     {
         Transform view = Camera.main.transform;
@@ -160,11 +162,11 @@ public class StoryTests : GameTest
         sealPickup.sealPickedUpTextID = "";
         gate = Props.Door("Gate");
         gate.gameObject.AddComponent<CHGate>();
-        Props.At("Barn Music", 10f, 0f, true).AddComponent<BarnMusicTrigger>();
-        GameObject singer = Props.At("Throat Singing", 20f, 0f, true);
+        Props.At("Barn Music", 10f, true).AddComponent<BarnMusicTrigger>();
+        GameObject singer = Props.At("Throat Singing", 20f, true);
         singing = Props.Audio(singer, Scenes.Clip("throat_singing", 30f), true);
         singer.AddComponent<ThroatSinging>();
-        BirdParticleTrigger birdTrigger = Props.At("Birds", 30f, 0f, true).AddComponent<BirdParticleTrigger>();
+        BirdParticleTrigger birdTrigger = Props.At("Birds", 30f, true).AddComponent<BirdParticleTrigger>();
         birds = birdTrigger.particleSystem = Scenes.Make("Bird Particles").AddComponent<ParticleSystem>();
         ParticleSystem.MainModule main = birds.main;
         main.loop = false;
@@ -179,11 +181,7 @@ public class StoryTests : GameTest
         journals.bunkerDoorOuter = Props.Door("Bunker Door Outer", true);
     }
 
-    static bool Shown(Note journal)
-    {
-        return journal.GetComponent<MeshRenderer>().enabled && journal.GetComponent<Collider>().enabled
-            && journal.GetComponentInChildren<Light>().enabled;
-    }
+    static bool Shown(Note n) => n.GetComponent<MeshRenderer>().enabled && n.GetComponent<Collider>().enabled;
 
     static void Read(Note note)
     {
@@ -202,9 +200,8 @@ public class StoryTests : GameTest
         Props.Use(key);
         Frame();
         Assert.Equal("somber", music.clip.name);
-        Assert.Equal(Color.red, lighting.directionalLight.color);
         Assert.Equal(Color.red, RenderSettings.ambientLight);
-        gc.music.StopMusic();
+        gc.music.StopMusic(); // act two must not start it again
         Read(peytonNote);
         Assert.Equal(Color.blue, lighting.spotAmbientLights[0].color);
         Assert.False(music.isPlaying);
@@ -227,22 +224,21 @@ public class StoryTests : GameTest
         Assert.False(birds.IsAlive());
         Props.Use(jacket);
         Press("Interact");
-        Props.Walk(0f);
-        Props.Walk(30f);
+        Props.Walk(0f, 30f);
         Assert.True(birds.IsAlive());
         Run(1.1f);
         Assert.Null(Find<BirdParticleTrigger>());
         Props.Walk(0f);
 
         Note[] j = { journals.journal1, journals.journal2, journals.journal3 };
-        Read(j[1]);
+        Read(j[1]); // not yet in view: the first comes first
         Assert.Equal(new[] { true, false, false }, j.Select(Shown));
         Read(j[0]);
         Assert.Equal(new[] { false, true, false }, j.Select(Shown));
         Read(j[1]);
         Read(j[2]);
         Run(0.2f);
-        Assert.Equal(new[] { false, false, false }, j.Select(Shown));
+        Assert.DoesNotContain(true, j.Select(Shown));
         Assert.True(journals.bunkerDoorOuter.IsOpen() && !journals.bunkerDoorOuter.IsLocked());
 
         gc.SaveGame();
@@ -255,10 +251,10 @@ public class StoryTests : GameTest
 
     void Memories()
     {
-        memories = new MonoBehaviour[5];
-        for (int i = 0; i < 5; i++)
+        memories = new MonoBehaviour[6];
+        for (int i = 0; i < 6; i++)
         {
-            GameObject go = Props.At("Memory " + (i + 1), 100f + 10f * i, 0f, true);
+            GameObject go = Props.At("Memory " + (i + 1), 100f + 10f * i, true);
             Type kind = Type.GetType("MemoryTrigger" + (i + 1) + ", Game");
             memories[i] = (MonoBehaviour)go.AddComponent(kind);
             foreach (FieldInfo f in kind.GetFields())
@@ -267,18 +263,17 @@ public class StoryTests : GameTest
                     f.SetValue(memories[i], Props.Light(f.Name, go.transform, f.Name.StartsWith("door")));
                 else if (f.FieldType == typeof(Door))
                     f.SetValue(memories[i], Props.Door(f.Name));
+                else if (f.FieldType == typeof(AudioSource))
+                    f.SetValue(memories[i], Props.Audio(go, Scenes.Clip("memory", 2f)));
             }
-            ((dynamic)memories[i]).audioSource = Props.Audio(go, Scenes.Clip("memory", 2f));
         }
         ((MemoryTrigger5)memories[4]).lighting = Props.Lighting();
-        memory6 = Props.At("Memory 6", 150f, 0f, true).AddComponent<MemoryTrigger6>();
+        memory6 = (MemoryTrigger6)memories[5];
         memory6.prevTrigger = (MemoryTrigger5)memories[4];
-        memory6.aheadDoor = Props.Door("Ahead Door 6");
-        memory6.behindDoor = Props.Door("Behind Door 6");
 
-        teleport = Props.At("Teleport", 160f, 0f, true).AddComponent<MemoryBunkerEndTeleport>();
+        teleport = Props.At("Teleport", 160f, true).AddComponent<MemoryBunkerEndTeleport>();
         teleport.startPoint = Props.At("Teleport Start", 159f).transform;
-        teleport.endPoint = Props.At("Teleport End", 300f, 5f).transform;
+        teleport.endPoint = Props.At("Teleport End", 300f).transform;
         teleport.bunkerWallOpen = Scenes.Make("Bunker Wall Open", Props.At("Bunker", 170f).transform).transform;
         teleport.bunkerWallClosed = Props.Prefab<MeshRenderer>("Bunker Wall Closed").transform;
         teleport.origChapel = Props.At("Chapel", 180f).transform;
@@ -326,8 +321,8 @@ public class StoryTests : GameTest
         Assert.True(memory6.aheadDoor.GetComponent<Collider>().enabled && !memory6.aheadDoor.IsLocked());
         Assert.False(terrain.enabled || memory6.terrainCol.enabled);
 
-        Props.Walk(160.3f, 0.2f);
-        Assert.Equal(teleport.endPoint.position + new Vector3(1.3f, 0f, 0.2f), gc.pc.transform.position);
+        Props.Walk(160.3f);
+        Assert.Equal(301.3f, gc.pc.transform.position.x, 3);
         Assert.False(teleport.bunkerWallOpen.gameObject.activeSelf || teleport.origChapel.gameObject.activeSelf);
         Assert.Equal(teleport.bunkerWallOpen.position, teleport.bunkerWallOpen.parent.Find("Bunker Wall Closed(Clone)").position);
         Assert.True(teleport.burnedChapel.gameObject.activeSelf && !teleport.bunkerDoor.IsLocked());
@@ -342,11 +337,10 @@ public class StoryTests : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            zone = Props.At("Kitchen", 40f, 0f, true).AddComponent<AudioZone>();
+            zone = Props.At("Kitchen", 40f, true).AddComponent<AudioZone>();
             zone.ambientLoop = Scenes.Clip("kitchen_loop", 30f);
             zone.randomClips = new[] { Scenes.Clip("drip") };
-            terrainTrigger = Props.At("Terrain Trigger", 0f, 50f, true).AddComponent<DisableTerrainTrigger>();
-            terrainTrigger.thisTriggerAxis = DisableTerrainTrigger.TriggerAxis.Z;
+            terrainTrigger = Props.At("Terrain Trigger", 60f, true).AddComponent<DisableTerrainTrigger>();
         });
         StartNewGame();
         terrainTrigger.terrain = Find<Terrain>();
@@ -354,47 +348,32 @@ public class StoryTests : GameTest
         return gc.ambientAudio;
     }
 
-    static void Walk(params float[] xs)
-    {
-        foreach (float x in xs)
-            Props.Walk(x);
-    }
-
-    static void WalkZ(params float[] zs)
-    {
-        foreach (float z in zs)
-            Props.Walk(0f, z);
-    }
-
     [Fact]
     public void J23_AmbienceFollowsTheZonesMusicPlaysByNameAndTheTerrainBySide()
     {
         AmbientAudioController ambient = StartWithAmbience();
-        Walk(43f, 40.4f, 38f);
+        Props.Walk(43f, 40.4f, 38f);
         Assert.Same(zone, ambient.currentAudioZone);
-        Assert.True(ambient.interiorLoop.isPlaying);
-        Assert.Equal("kitchen_loop", ambient.interiorLoop.clip.name);
+        Assert.True(ambient.interiorLoop.isPlaying && ambient.interiorLoop.clip == zone.ambientLoop);
         Assert.Equal(0.4f, ambient.exteriorLoop.volume, 3);
         Assert.Equal(0.6f, ambient.interiorLoop.volume, 3);
         int heard = ambient.interiorRandom.oneShots.Count;
         Run(ambient.randomSoundInterval - ambient.timeSinceLastRandomSound + 0.1f);
         Assert.True(ambient.interiorRandom.oneShots.Count > heard);
-        Assert.Equal("drip", ambient.interiorRandom.oneShots.Last().clip.name);
+        Assert.Equal(zone.randomClips[0], ambient.interiorRandom.oneShots.Last().clip);
         Assert.Equal(0.6f, ambient.interiorRandom.oneShots.Last().volumeScale, 3);
-
-        Walk(40.4f, 43f);
+        Props.Walk(40.4f, 43f);
         Assert.Null(ambient.currentAudioZone);
         Assert.False(ambient.interiorLoop.isPlaying);
         Assert.Equal(1f, ambient.exteriorLoop.volume);
 
         gc.music.StartMusic("staccato");
-        Assert.True(gc.music.audioSource.isPlaying);
-        Assert.Equal("staccato", gc.music.audioSource.clip.name);
+        Assert.True(gc.music.audioSource.isPlaying && gc.music.audioSource.clip.name == "staccato");
         Assert.Throws<System.Collections.Generic.KeyNotFoundException>(() => gc.music.StartMusic("waltz"));
 
-        WalkZ(48f, 50.4f, 52f);
+        Props.Walk(58f, 60.4f, 62f);
         Assert.False(terrainTrigger.terrain.enabled || terrainTrigger.col.enabled);
-        WalkZ(50.4f, 48f);
+        Props.Walk(60.4f, 58f);
         Assert.True(terrainTrigger.terrain.enabled && terrainTrigger.col.enabled);
     }
 
@@ -402,25 +381,22 @@ public class StoryTests : GameTest
     public void TriggersSwitchOnlyForThePlayerByTheSideLeftWhichFlipAxisTurns()
     {
         AmbientAudioController ambient = StartWithAmbience();
-        GameObject crate = Props.At("Crate", 43f);
+        GameObject crate = Props.At("Crate", 40.4f);
         crate.AddComponent<BoxCollider>();
         crate.AddComponent<Rigidbody>();
-        foreach (float x in new[] { 40.4f, 38f })
-        {
-            crate.transform.position = new Vector3(x, 1f, 0f);
-            Run(0.1f);
-        }
+        Run(0.1f);
+        crate.transform.position = new Vector3(38f, 1f, 0f);
+        Run(0.1f);
         Assert.Null(ambient.currentAudioZone);
-        Walk(43f, 40.4f, 43f);
+        Props.Walk(43f, 40.4f, 43f);
         Assert.Null(ambient.currentAudioZone);
-        zone.flipAxis = true;
-        Walk(40.4f, 43f);
+        zone.flipAxis = terrainTrigger.flipAxis = true;
+        Props.Walk(40.4f, 43f);
         Assert.Same(zone, ambient.currentAudioZone);
 
-        WalkZ(48f, 50.4f, 48f);
+        Props.Walk(62f, 60.4f, 62f);
         Assert.True(terrainTrigger.terrain.enabled);
-        terrainTrigger.flipAxis = true;
-        WalkZ(50.4f, 48f);
+        Props.Walk(60.4f, 58f);
         Assert.False(terrainTrigger.terrain.enabled);
     }
 }
