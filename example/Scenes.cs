@@ -389,9 +389,11 @@ public static class Scenes
         player.AddComponent<PlayerStateManager>().ChangePlayerState(PlayerStateManager.PlayerState.Normal);
         AudioSource pickupAudio = player.AddComponent<AudioSource>();
         pickupAudio.playOnAwake = false;
-        player.AddComponent<PlayerInventory>();
         PlayerInteract interact = player.AddComponent<PlayerInteract>();
         interact.unlitMat = new Material(Shader.Find("Unlit/Texture"));
+        // After PlayerInteract, as PlayerInventory's opened-this-frame guard on Interact expects: the
+        // press that hands an item over must not also interact again once control is back.
+        player.AddComponent<PlayerInventory>();
         player.AddComponent<Rigidbody>().isKinematic = true;
         player.AddComponent<FirstPersonController>();
         PlayerController pc = player.AddComponent<PlayerController>();
@@ -402,6 +404,7 @@ public static class Scenes
         cameraObject.AddComponent<Camera>();
         cameraObject.AddComponent<AudioListener>();
         cameraObject.AddComponent<BrightnessEffect>().shader = Shader.Find("Hidden/BrightnessContrast");
+        cameraObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
 
         GameObject flashlightObject = Make("Flashlight", cameraObject.transform);
         flashlightObject.AddComponent<Light>();

@@ -15,12 +15,13 @@ public class CHGeneratorAndNotes : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Setting generatorActivated from elsewhere is handled on the next frame, once: it is cleared,
-	/// running is set and all notes become readable.
+	/// The first frame the generator runs (or generatorActivated is set from elsewhere) is handled
+	/// once: the flag is cleared, running is set and all notes become readable.
 	/// </summary>
 	private void Update()
 	{
-		if (generatorActivated)
+		// The running generator raises it: nothing else ever set generatorActivated.
+		if (generatorActivated || (!generatorIsRunning && generator.active))
 		{
 			generatorActivated = false;
 			generatorIsRunning = true;

@@ -142,7 +142,8 @@ public class SubtitleDisplayer : MonoBehaviour
             }
 
             bool timed = i < lines.Length && TryParseTimes(lines[i], out cue.startTime, out cue.endTime);
-            if (i < lines.Length) {
+            // A blank line ends the block here, so the next block is not read as this one's text.
+            if (i < lines.Length && lines[i].Trim().Length > 0) {
                 i++;
             }
 
