@@ -414,6 +414,7 @@ public static class Scenes
         cameraObject.AddComponent<Camera>();
         cameraObject.AddComponent<AudioListener>();
         cameraObject.AddComponent<BrightnessEffect>().shader = Shader.Find("Hidden/BrightnessContrast");
+        cameraObject.AddComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>();
 
         GameObject flashlightObject = Make("Flashlight", cameraObject.transform);
         flashlightObject.AddComponent<Light>();
