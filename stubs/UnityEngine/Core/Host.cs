@@ -187,7 +187,15 @@ namespace UnityEngine
         internal static void Deactivate(GameObject go)
         {
             foreach (Component c in go.components.ToList())
-            {
+                Disable(c);
+            foreach (Transform child in go.transform.children.ToList())
+                if (child.gameObject.active)
+                    Deactivate(child.gameObject);
+        }
+
+        // OnDisable for a behaviour that had OnEnable, and an end to its coroutines.
+        static void Disable(Component c)
+        {
                 if (c is Behaviour b && b.enableCalled)
                 {
                     b.enableCalled = false;
@@ -196,10 +204,6 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                     foreach (Coroutine co in mb.coroutines.ToList())
                         Stop(co);
-            }
-            foreach (Transform child in go.transform.children.ToList())
-                if (child.gameObject.active)
-                    Deactivate(child.gameObject);
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -385,14 +389,7 @@ namespace UnityEngine
             }
             else if (obj is Component c)
             {
-                if (c is Behaviour b && b.enableCalled)
-                {
-                    b.enableCalled = false;
-                    CallOn(c, "OnDisable");
-                }
-                if (c is MonoBehaviour mb)
-                    foreach (Coroutine co in mb.coroutines.ToList())
-                        Stop(co);
+                Disable(c);
                 if (c.awoken)
                     CallOn(c, "OnDestroy");
                 c.destroyed = true;
