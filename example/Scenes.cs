@@ -405,6 +405,8 @@ public static class Scenes
         // After PlayerInteract, so the press that hands an item over does not also interact again.
         player.AddComponent<PlayerInventory>();
         player.AddComponent<Rigidbody>().isKinematic = true;
+        // The body that enters trigger areas; the camera stands inside it, so its rays pass out.
+        player.AddComponent<CapsuleCollider>();
         player.AddComponent<FirstPersonController>();
         PlayerController pc = player.AddComponent<PlayerController>();
 

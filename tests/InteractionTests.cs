@@ -28,7 +28,6 @@ public class InteractionTests : GameTest
         });
         Host.StartIn("compound");
         Run(0.1f);
-        gc.pc.gameObject.AddComponent<CapsuleCollider>(); // the body that enters trigger areas
     }
 
     // A point at eye height, yaw degrees round from the player's start.

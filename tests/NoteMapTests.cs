@@ -208,7 +208,6 @@ public class NoteMapTests : GameTest
         bunker.transform.position = new Vector3(0f, 1f, 10f);
         bunker.AddComponent<BoxCollider>().isTrigger = true;
         bunker.AddComponent<DisableFlashlightTrigger>().flashlight = flashlight;
-        gc.pc.gameObject.AddComponent<CapsuleCollider>();
         UnityEngine.Random.InitState(7);
         gc.pc.transform.position = bunker.transform.position;
         int flickers = 0;
@@ -360,7 +359,6 @@ public class NoteMapTests : GameTest
     public void J27_TutorialPromptsShowHoldInputAndGoOnTheirButtons()
     {
         StartCompound(Tutorials);
-        gc.pc.gameObject.AddComponent<CapsuleCollider>();
         Assert.Null(ShownPrompt());
 
         Look(90f);
@@ -486,7 +484,6 @@ public class NoteMapTests : GameTest
     public void TutorialPromptsWaitForTheirConditionsAndStayGoneAfterALoad()
     {
         StartCompound(Tutorials);
-        gc.pc.gameObject.AddComponent<CapsuleCollider>();
         gc.pc.transform.position = useItemArea.transform.position;
         Run(0.2f);
         gc.pc.transform.position = new Vector3(0f, 1f, 0f);

@@ -133,7 +133,6 @@ public class PuzzleMineTests : PropTest
     {
         StartWith(Mines);
         Transform player = gc.pc.transform;
-        player.gameObject.AddComponent<BoxCollider>();
         Give("gascan");
         Assert.Equal(S("elevator_no_power"), Ask(lever));
         Assert.False(elevator.busy);

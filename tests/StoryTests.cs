@@ -111,8 +111,6 @@ static class Props
     public static void Walk(params float[] xs)
     {
         GameObject player = GameController.gc.pc.gameObject;
-        if (player.GetComponent<Collider>() == null)
-            player.AddComponent<CapsuleCollider>();
         foreach (float x in xs)
         {
             player.transform.position = new Vector3(x, 1f, 0f);

@@ -74,11 +74,9 @@ public class SystemsTests : GameTest, System.IDisposable
         Scenes.Make("Achievement Watcher").AddComponent<TriggerPregnancyTestAchievement>().pregnancyTest = examinable;
     }
 
-    /// <summary>Gives the player a body, as the engine's character collider, and runs it over the plates.</summary>
+    /// <summary>Runs the player over the plates, one after another.</summary>
     static void RunBases(params int[] plates)
     {
-        if (gc.pc.GetComponent<Collider>() == null)
-            gc.pc.gameObject.AddComponent<BoxCollider>();
         foreach (int n in plates)
         {
             gc.pc.transform.position = new Vector3(10f * n, 1f, 0f);
