@@ -62,6 +62,16 @@ public abstract class GameTest : IDisposable
         return UnityEngine.Object.FindObjectOfType<T>();
     }
 
+    /// <summary>The toast prefab that interactables' Toast components instantiate.</summary>
+    protected static GameObject ToastPrefab()
+    {
+        GameObject toastUI = Scenes.MakeUI("Toast UI", null);
+        toastUI.AddComponent<UIToast>();
+        Scenes.MakeText("Toast Text", toastUI.transform);
+        Host.MakePrefab(toastUI);
+        return toastUI;
+    }
+
     /// <summary>Starts in the main menu, clicks New Game and runs until the compound plays.</summary>
     protected static void StartNewGame()
     {

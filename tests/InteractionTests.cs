@@ -20,10 +20,7 @@ public class InteractionTests : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            toastUI = Scenes.MakeUI("Toast UI", null);
-            toastUI.AddComponent<UIToast>();
-            Scenes.MakeText("Toast Text", toastUI.transform);
-            Host.MakePrefab(toastUI);
+            toastUI = ToastPrefab();
             objects();
         });
         Host.StartIn("compound");

@@ -28,9 +28,7 @@ public class NoteMapTests : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            toastUI = Scenes.MakeUI("Toast", null);
-            toastUI.AddComponent<UIToast>();
-            Host.MakePrefab(toastUI);
+            toastUI = ToastPrefab();
             noteUI = Scenes.MakeUI("Note UI", null);
             Scenes.MakeImage("BG Image", noteUI.transform);
             Scenes.MakeText("Note Text", noteUI.transform);

@@ -13,9 +13,7 @@ public abstract class PropTest : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            toast = Scenes.MakeUI("Toast", null);
-            toast.AddComponent<UIToast>();
-            Host.MakePrefab(toast);
+            toast = ToastPrefab();
             props();
         });
         StartNewGame();

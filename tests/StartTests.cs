@@ -124,9 +124,7 @@ public class StartTests : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            GameObject toastUI = Scenes.MakeUI("Toast UI", null);
-            toastUI.AddComponent<UIToast>();
-            Host.MakePrefab(toastUI);
+            GameObject toastUI = ToastPrefab();
             Crate("Crate", new Vector3(0f, 1.6f, 2f), toastUI);
             Crate("Far Crate", new Vector3(4f, 1.6f, 0f), toastUI);
             Box("Wall", new Vector3(-2f, 1.6f, 0f));

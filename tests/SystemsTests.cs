@@ -62,9 +62,7 @@ public class SystemsTests : GameTest, System.IDisposable
     /// <summary>The pregnancy test on a shelf in front of the player, with its achievement watcher.</summary>
     static void PregnancyTest()
     {
-        GameObject toastUI = Scenes.MakeUI("Toast UI", null);
-        toastUI.AddComponent<UIToast>();
-        Host.MakePrefab(toastUI);
+        GameObject toastUI = ToastPrefab();
         GameObject test = Box("Pregnancy Test", new Vector3(0f, 1.6f, 1.5f), new Vector3(0.3f, 0.3f, 0.3f));
         test.AddComponent<Toast>().toastUI = toastUI;
         ExaminableObject examinable = test.AddComponent<ExaminableObject>();
