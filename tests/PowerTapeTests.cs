@@ -131,10 +131,12 @@ public class PowerTapeTests : PropTest
         StartWith(() => decks.AddRange(Decks.Select((d, i) => Deck(d.type, 6f * i))));
         for (int i = 0; i < decks.Count; i++)
         {
+            // Each deck in another language, so each shows that language's file.
+            OptionsManager.Language language = gc.options.currentLanguage = (OptionsManager.Language)(i % 5);
             Ask(decks[i]);
             Run(0.6f);
             AssertDeck(decks[i], true);
-            Assert.EndsWith(Decks[i].set + ")", Subtitle);
+            Assert.EndsWith(Decks[i].set + (i % 5 == 0 ? ")" : ", " + language + ")"), Subtitle);
             Assert.Equal(new[] { i >= 3, i >= 7, i >= 11 },
                 new[] { "4", "8", "ALL" }.Select(n => SteamClientStandIn.IsStored("ACH_COLLECT_" + n + "_TAPES")));
             Run(0.9f);
@@ -160,17 +162,14 @@ public class PowerTapeTests : PropTest
     {
         StartNewGame();
         DialogueManager d = gc.dialogue;
-        // Each set has its English file and no other, so other languages show nothing.
+        // Each set has its file in all five languages.
         foreach (FieldInfo f in typeof(DialogueManager).GetFields().Where(f => f.FieldType == typeof(TextAsset[])))
-            Assert.Equal(new[] { true, false, false, false, false }, ((TextAsset[])f.GetValue(d)).Select(a => a != null));
+            Assert.Equal(5, ((TextAsset[])f.GetValue(d)).Count(a => a != null));
         d.DisplaySubtitles(new TextAsset("2\r\n00:00:01,000 --> 00:00:01,500\r\nsecond\r\n\r\nno time\r\n\r\n"
             + "1\r\n00:00:00.200 --> 00:00:00,600\r\nfirst\r\nline"));
         Assert.Equal(new[] { "", "first\nline", "", "second" }, new[] { 0.1f, 0.3f, 0.5f, 0.3f }.Select(t => { Run(t); return Subtitle; }));
         d.StopSubtitles();
         Assert.Equal("", Subtitle);
-        gc.options.currentLanguage = OptionsManager.Language.German;
-        d.DisplaySubtitles(d.vo_ch_subtitles);
-        gc.options.currentLanguage = OptionsManager.Language.English;
         d.subtitlesEnabled = false;
         d.DisplaySubtitles(d.vo_ch_subtitles);
         Run(0.6f);
