@@ -136,7 +136,7 @@ public class PowerTapeTests : PropTest
             Ask(decks[i]);
             Run(0.6f);
             AssertDeck(decks[i], true);
-            Assert.EndsWith(Decks[i].set + (i % 5 == 0 ? ")" : ", " + language + ")"), Subtitle);
+            Assert.EndsWith(Decks[i].set + ", " + language + ")", Subtitle);
             Assert.Equal(new[] { i >= 3, i >= 7, i >= 11 },
                 new[] { "4", "8", "ALL" }.Select(n => SteamClientStandIn.IsStored("ACH_COLLECT_" + n + "_TAPES")));
             Run(0.9f);
@@ -208,7 +208,7 @@ public class PowerTapeTests : PropTest
         Assert.True(tv.active && noise.enabled && !video.enabled && !vcr.GetComponent<Collider>().enabled);
         Run(1.8f);
         Assert.True(video.enabled && !noise.enabled && tv.videoPlayback.GetComponent<VideoPlayer>().isPlaying);
-        Assert.Equal("(placeholder line: rectory2f)", Subtitle);
+        Assert.Equal("(placeholder line: rectory2f, English)", Subtitle);
         Run(2.4f);
         Assert.True(noise.enabled && !video.enabled && vcr.hasBeenWatched && vcr.GetComponent<Collider>().enabled);
     }
