@@ -29,7 +29,7 @@ public class LilianTrailerDoor : Door
     }
 
     /// <summary>
-    /// Only these strings are loaded here; wrongItemText is not set in this override.
+    /// Loads the door's own strings and the master-key text.
     /// </summary>
     public override void LoadStrings() {
         displayName = GameController.gc.strings.GetString(displayNameID);
@@ -37,5 +37,6 @@ public class LilianTrailerDoor : Door
         lockedText = GameController.gc.strings.GetString(lockedTextID);
         unlockingText = GameController.gc.strings.GetString(unlockingTextID);
         masterKeyText = GameController.gc.strings.GetString(masterKeyTextID);
+        wrongItemText = GameController.gc.strings.GetString(wrongItemTextID);
     }
 }

@@ -360,6 +360,11 @@ public class InteractionTests : GameTest
         Assert.Equal(new[] { "The master key doesn't fit this trailer." }, Toasts());
         Assert.True(trailer.IsLocked());
         Press("Interact");
+        Use(trailer);
+        Press("Next Inventory Item");
+        Press("Interact");
+        Assert.Equal(new[] { "That doesn't fit the lock." }, Toasts());
+        Press("Interact");
 
         barnA.UnlockDoor();
         Frame();
