@@ -63,14 +63,13 @@ public class TutorialPromptInventory : MonoBehaviour, ISaveLoad, IManagedStrings
 
     public void OnSave(string file)
     {
-        // Only isActive is saved. hasBeenDisplayed starts from its inspector value each session.
-        ES2.Save(isActive, file + "?tag=TutorialInventoryPrompt_active");
-        Debug.Log("saved TutorialInventoryPrompt_active: " + isActive);
+        ES2.Save(hasBeenDisplayed, file + "?tag=TutorialInventoryPrompt_displayed");
+        Debug.Log("saved TutorialInventoryPrompt_displayed: " + hasBeenDisplayed);
     }
 
     public void OnLoad(string file)
     {
-        isActive = ES2.Load<bool>(file + "?tag=TutorialInventoryPrompt_active");
-        Debug.Log("loaded TutorialInventoryPrompt_active: " + isActive);
+        hasBeenDisplayed = ES2.Load<bool>(file + "?tag=TutorialInventoryPrompt_displayed");
+        Debug.Log("loaded TutorialInventoryPrompt_displayed: " + hasBeenDisplayed);
     }
 }

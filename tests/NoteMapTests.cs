@@ -374,6 +374,12 @@ public class NoteMapTests : GameTest
         AssertGoesOn("Inventory");
         Assert.False(Find<UIInventory>().active);
 
+        // Continue with the wirecutters still carried: the inventory prompt stays done.
+        Press("DebugQuickSave");
+        Press("DebugQuickLoad");
+        Run(0.2f);
+        Assert.Null(ShownPrompt());
+
         gc.pc.transform.position = useItemArea.transform.position;
         AssertHeld("Choose an item from your inventory and press this to use it.", "E");
         AssertGoesOn("Inventory");
@@ -387,7 +393,7 @@ public class NoteMapTests : GameTest
         AssertGoesOn("Map");
 
         Press("DebugQuickSave");
-        foreach (string name in new[] { "Interact", "Flashlight", "Inventory", "Map", "UseItem" })
+        foreach (string name in new[] { "Interact", "Flashlight", "Map", "UseItem" })
             Assert.False(Saved("Tutorial" + name + "Prompt_active"));
     }
 
