@@ -159,8 +159,9 @@ public class IntroCinematic : MonoBehaviour, IManagedStrings
     public IEnumerator SkipIntro() {
         while(true) {
             if (ReInput.players.GetPlayer(0).GetButtonDown("Pause")) {
-                // Stops the intro by name, which only works because PlayIntro was started by name.
-                StopCoroutine("PlayIntro");
+                // Stops the intro and any fade it started, then clears the screen as the intro's end does.
+                StopAllCoroutines();
+                fadeToBlackImage.color = new Color(0, 0, 0, 0);
 
                 voiceover.Stop();
                 GameController.gc.dialogue.StopSubtitles();
@@ -172,6 +173,8 @@ public class IntroCinematic : MonoBehaviour, IManagedStrings
                 introCamera.camera.enabled = false;
 
                 title.enabled = false;
+                credits1.enabled = false;
+                credits2.enabled = false;
 
                 locationText1.enabled = false;
                 locationText2.enabled = false;

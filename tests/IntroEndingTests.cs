@@ -164,11 +164,16 @@ public class IntroEndingTests : GameTest
         Assert.True(PlayerView && !intro.introCamera.enabled && Shown == null && gc.ambientAudio.exteriorLoop.isPlaying);
         Assert.Equal(PlayerStateManager.PlayerState.Normal, State);
 
-        StartWith(Cinematic);
-        Press("Pause");
-        Assert.True(PlayerView && !cinematic.voiceover.isPlaying && State == PlayerStateManager.PlayerState.Normal);
-        RunTo(14f);
-        Assert.Null(Shown);
+        // Skipped while black, while fading to black or with a credit up, the screen clears for good.
+        foreach (float at in new[] { 0f, 7.5f, 14f })
+        {
+            StartWith(Cinematic);
+            RunTo(at);
+            Press("Pause");
+            Assert.True(PlayerView && !cinematic.voiceover.isPlaying && State == PlayerStateManager.PlayerState.Normal);
+            RunTo(15f);
+            Assert.True(Shown == null && cinematic.fadeToBlackImage.color.a == 0f);
+        }
 
         StartWith(() => Intro(false));
         Assert.NotEqual(PlayState.Playing, intro.playableDirector.state);
