@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Rewired;
 using Rewired.Demos;
 using Rewired.UI.ControlMapper;
@@ -112,6 +113,12 @@ public static class Scenes
         g.keyText = MakeText("Key", go.transform);
         g.actionText = MakeText("Action", go.transform, action);
         return g;
+    }
+
+    /// <summary>Sets a field the inspector shows but the script keeps private.</summary>
+    static void SetSerialized(object target, string field, object value)
+    {
+        target.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(target, value);
     }
 
     static void InputManagerObject()
@@ -385,6 +392,8 @@ public static class Scenes
         saveMessage.savedTextID = "save_message";
         saveMessage.length = 3f;
 
+        Make("Screenshot Key").AddComponent<Screenshot>();
+
         Inventory(ui);
         Map(ui);
         UIOptionsMenu options = PauseMenu(ui);
@@ -403,7 +412,11 @@ public static class Scenes
         PlayerInteract interact = player.AddComponent<PlayerInteract>();
         interact.unlitMat = new Material(Shader.Find("Unlit/Texture"));
         // After PlayerInteract, so the press that hands an item over does not also interact again.
-        player.AddComponent<PlayerInventory>();
+        player.AddComponent<PlayerInventory>().pickupSFX = Clip("pickup", 0.5f);
+        GlintHighlightManager glints = player.AddComponent<GlintHighlightManager>();
+        glints.glintRange = 3f;
+        glints.interval = 0.5f;
+        glints.glintMat = new Material(Shader.Find("Glint"));
         player.AddComponent<Rigidbody>().isKinematic = true;
         // The body that enters trigger areas; the camera stands inside it, so its rays pass out.
         player.AddComponent<CapsuleCollider>();
@@ -440,6 +453,8 @@ public static class Scenes
         inv.maxSlotScale = 1f;
         inv.minSlotScale = 0.5f;
         inv.lerpTime = 0.2f;
+        SetSerialized(inv, "slotOffset", 120f);
+        SetSerialized(inv, "initSlotY", 60f);
         inv.controlPrompts = new[]
         {
             MakePrompt("Prompt Use", go.transform, "Interact").transform,
@@ -476,7 +491,10 @@ public static class Scenes
         mapCamera.orthographic = true;
         mapCamera.orthographicSize = 50f;
         mapCamera.enabled = false;
-        mapCameraObject.AddComponent<MapCamera>();
+        MapCamera mapCameraScript = mapCameraObject.AddComponent<MapCamera>();
+        mapCameraScript.zSensitivity = 10f;
+        mapCameraScript.xSensitivity = 10f;
+        mapCameraScript.ySensitivity = 10f;
     }
 
     static UIOptionsMenu PauseMenu(Transform ui)
@@ -514,6 +532,62 @@ public static class Scenes
         MakeButton("Jumping", go.transform, debug.DebugAllowJumping);
         MakeButton("Fly Cam", go.transform, debug.DebugEnableFlyCam);
         MakeButton("Super Speed", go.transform, debug.DebugSuperSpeed);
+    }
+
+    // ---- prefabs the compound's objects instantiate ----
+
+    /// <summary>The toast that interactables' Toast components show.</summary>
+    public static GameObject ToastPrefab()
+    {
+        GameObject toastUI = MakeUI("Toast UI", null);
+        toastUI.AddComponent<UIToast>();
+        MakeText("Toast Text", toastUI.transform);
+        Host.MakePrefab(toastUI);
+        return toastUI;
+    }
+
+    /// <summary>The note reader: background, note text, page text and its control prompts.</summary>
+    public static GameObject NotePrefab()
+    {
+        GameObject noteUI = MakeUI("Note UI", null);
+        MakeImage("BG Image", noteUI.transform);
+        MakeText("Note Text", noteUI.transform);
+        MakeText("Page Text", noteUI.transform);
+        noteUI.AddComponent<UINote>().controlPrompts = new[]
+        {
+            MakePrompt("Prompt Page", noteUI.transform, "Next Page").transform,
+            MakePrompt("Prompt Close", noteUI.transform, "Interact").transform,
+        };
+        Host.MakePrefab(noteUI);
+        return noteUI;
+    }
+
+    /// <summary>The padlock's four dials with their digits, the active-dial image and the confirm prompt.</summary>
+    public static GameObject PadlockPrefab()
+    {
+        GameObject ui = MakeUI("Padlock UI", null);
+        UIPadlock dials = ui.AddComponent<UIPadlock>();
+        dials.lerpTime = 0.2f;
+        MakeImage("ActiveButtonImage", ui.transform);
+        for (int i = 1; i <= 4; i++)
+        {
+            GameObject dial = MakeUI("Dial " + i, ui.transform);
+            dial.GetComponent<RectTransform>().anchoredPosition = new Vector2(40f * i, 0f);
+            SetSerialized(dials, "dial" + i, dial);
+            SetSerialized(dials, "text" + i, MakeText("Digit", dial.transform));
+        }
+        dials.controlPrompts = new[] { MakePrompt("Prompt Confirm", ui.transform, "Confirm").transform };
+        Host.MakePrefab(ui);
+        return ui;
+    }
+
+    /// <summary>The tutorial prompt, which builds its control prompt when shown.</summary>
+    public static GameObject TutorialPromptPrefab()
+    {
+        GameObject promptUI = MakeUI("Tutorial Prompt", null);
+        promptUI.AddComponent<UITutorialPrompt>();
+        Host.MakePrefab(promptUI);
+        return promptUI;
     }
 
     // ---- credits and demo_end ----

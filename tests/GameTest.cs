@@ -57,19 +57,19 @@ public abstract class GameTest : IDisposable
         Frame();
     }
 
+    protected static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
+
+    /// <summary>A renderer with its material, as every seen object has in the scene.</summary>
+    protected static MeshRenderer Mesh(GameObject go, string material = "")
+    {
+        MeshRenderer r = go.GetComponent<MeshRenderer>() ?? go.AddComponent<MeshRenderer>();
+        r.material = Mat(material);
+        return r;
+    }
+
     protected static T Find<T>() where T : UnityEngine.Object
     {
         return UnityEngine.Object.FindObjectOfType<T>();
-    }
-
-    /// <summary>The toast prefab that interactables' Toast components instantiate.</summary>
-    protected static GameObject ToastPrefab()
-    {
-        GameObject toastUI = Scenes.MakeUI("Toast UI", null);
-        toastUI.AddComponent<UIToast>();
-        Scenes.MakeText("Toast Text", toastUI.transform);
-        Host.MakePrefab(toastUI);
-        return toastUI;
     }
 
     /// <summary>Starts in the main menu, clicks New Game and runs until the compound plays.</summary>

@@ -20,7 +20,7 @@ public class InteractionTests : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            toastUI = ToastPrefab();
+            toastUI = Scenes.ToastPrefab();
             objects();
         });
         Host.StartIn("compound");
@@ -35,7 +35,7 @@ public class InteractionTests : GameTest
         GameObject go = Scenes.Make(name);
         go.transform.position = Spot(yaw);
         go.AddComponent<BoxCollider>().size = Vector3.one * 0.5f;
-        go.AddComponent<MeshRenderer>();
+        Mesh(go);
         go.AddComponent<AudioSource>().playOnAwake = false;
         if (toast)
             go.AddComponent<Toast>().toastUI = toastUI;
@@ -75,6 +75,7 @@ public class InteractionTests : GameTest
         GameObject go = Scenes.Make(name, hinge);
         go.transform.localPosition = new Vector3(-0.5f, 0f, 0f);
         go.AddComponent<BoxCollider>().size = new Vector3(1f, 2f, 0.1f);
+        Mesh(go);
         go.AddComponent<AudioSource>().playOnAwake = false;
         go.AddComponent<Toast>().toastUI = toastUI;
         T door = go.AddComponent<T>();
@@ -209,7 +210,6 @@ public class InteractionTests : GameTest
             receiver = Thing("Receiver", 180f, false).AddComponent<ItemReceiver>();
         });
         PlayerInventory inventory = gc.pc.inventory;
-        inventory.pickupSFX = Scenes.Clip("pickup");
         UIInventory ui = Find<UIInventory>();
 
         Press("Inventory");
@@ -236,6 +236,7 @@ public class InteractionTests : GameTest
         Assert.Equal(1, ui.currentlySelectedSlot);
         Assert.Equal(1f, ui.transform.Find("Slot 1").localScale.x);
         Assert.Equal(0.5f, ui.transform.Find("Slot 0").localScale.x);
+        Assert.Equal(new Vector2(-120f, 60f), ui.transform.Find("Slot 0").GetComponent<RectTransform>().anchoredPosition);
         Assert.Equal("A small can of machine oil.", ui.descriptionText.text);
         Press("Next Inventory Item");
         Assert.Equal(1, ui.currentlySelectedSlot);
@@ -391,25 +392,12 @@ public class InteractionTests : GameTest
         GameObject go = Scenes.Make("Padlock", door.transform);
         go.transform.localPosition = new Vector3(0f, 0f, -0.2f);
         go.AddComponent<BoxCollider>().size = Vector3.one * 0.2f;
-        go.AddComponent<MeshRenderer>();
+        Mesh(go);
         go.AddComponent<Toast>().toastUI = toastUI;
         Padlock padlock = go.AddComponent<Padlock>();
         (padlock.isActive, padlock.digits, padlock.displayNameID) = (true, code, "padlock_name");
         (padlock.incorrectTextID, padlock.correctTextID) = ("padlock_incorrect", "padlock_correct");
-        GameObject ui = Scenes.MakeUI("Padlock UI", null);
-        UIPadlock dials = ui.AddComponent<UIPadlock>();
-        dials.lerpTime = 0.2f;
-        Scenes.MakeImage("ActiveButtonImage", ui.transform);
-        for (int i = 1; i <= 4; i++)
-        {
-            GameObject dial = Scenes.MakeUI("Dial " + i, ui.transform);
-            dial.GetComponent<RectTransform>().anchoredPosition = new Vector2(40f * i, 0f);
-            Set(dials, "dial" + i, dial);
-            Set(dials, "text" + i, Scenes.MakeText("Digit", dial.transform));
-        }
-        dials.controlPrompts = new[] { Scenes.MakePrompt("Prompt Confirm", ui.transform, "Confirm").transform };
-        Host.MakePrefab(ui);
-        padlock.padlockUI = ui;
+        padlock.padlockUI = Scenes.PadlockPrefab();
         return padlock;
     }
 

@@ -28,20 +28,9 @@ public class NoteMapTests : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            toastUI = ToastPrefab();
-            noteUI = Scenes.MakeUI("Note UI", null);
-            Scenes.MakeImage("BG Image", noteUI.transform);
-            Scenes.MakeText("Note Text", noteUI.transform);
-            Scenes.MakeText("Page Text", noteUI.transform);
-            noteUI.AddComponent<UINote>().controlPrompts = new[]
-            {
-                Scenes.MakePrompt("Prompt Page", noteUI.transform, "Next Page").transform,
-                Scenes.MakePrompt("Prompt Close", noteUI.transform, "Interact").transform,
-            };
-            Host.MakePrefab(noteUI);
-            promptUI = Scenes.MakeUI("Tutorial Prompt", null);
-            promptUI.AddComponent<UITutorialPrompt>();
-            Host.MakePrefab(promptUI);
+            toastUI = Scenes.ToastPrefab();
+            noteUI = Scenes.NotePrefab();
+            promptUI = Scenes.TutorialPromptPrefab();
             objects();
         });
         Host.StartIn("compound");
@@ -53,7 +42,7 @@ public class NoteMapTests : GameTest
         GameObject go = Scenes.Make(name);
         go.transform.position = new Vector3(0f, 1.6f, 0f) + Quaternion.Euler(0f, yaw, 0f) * new Vector3(0f, 0f, 1.5f);
         go.AddComponent<BoxCollider>();
-        go.AddComponent<MeshRenderer>();
+        Mesh(go);
         go.AddComponent<Toast>().toastUI = toastUI;
         return go;
     }
@@ -245,7 +234,6 @@ public class NoteMapTests : GameTest
         });
         UIMap map = Find<UIMap>();
         MapCamera mapCamera = Find<MapCamera>();
-        mapCamera.zSensitivity = mapCamera.xSensitivity = mapCamera.ySensitivity = 10f;
         Camera cam = mapCamera.GetComponent<Camera>();
         cam.aspect = 1f;
         RectTransform mapRect = map.GetComponent<RectTransform>();

@@ -149,15 +149,10 @@ public class OptionsTests : GameTest
     /// <summary>A one-page note in front of the player, with its reading screen.</summary>
     static void NoteInView()
     {
-        GameObject ui = Scenes.MakeUI("Note UI", null);
-        ui.AddComponent<UINote>().controlPrompts = new Transform[0];
-        Scenes.MakeImage("BG Image", ui.transform);
-        Scenes.MakeText("Note Text", ui.transform);
-        Scenes.MakeText("Page Text", ui.transform);
-        Host.MakePrefab(ui);
         GameObject go = Scenes.Make("Note");
         go.transform.position = new Vector3(0f, 1.6f, 1.5f);
         go.AddComponent<BoxCollider>();
+        Mesh(go);
         go.AddComponent<AudioSource>().playOnAwake = false;
         go.AddComponent<Toast>();
         NotePage page = go.AddComponent<NotePage>();
@@ -166,7 +161,7 @@ public class OptionsTests : GameTest
         Note note = go.AddComponent<Note>();
         note.displayNameID = "note_name";
         note.unreadableTextID = "note_unreadable";
-        note.noteUI = ui;
+        note.noteUI = Scenes.NotePrefab();
         note.methodToTrigger = "";
     }
 

@@ -13,7 +13,7 @@ public abstract class PropTest : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            toast = ToastPrefab();
+            toast = Scenes.ToastPrefab();
             props();
         });
         StartNewGame();
@@ -26,11 +26,12 @@ public abstract class PropTest : GameTest
         return t;
     }
 
-    /// <summary>At (x, 1.6, z), with a box collider, a toast and a silent 1 s sound.</summary>
+    /// <summary>At (x, 1.6, z), with a box collider, a renderer, a toast and a silent 1 s sound.</summary>
     protected static GameObject Prop(float x, float z = 3f, Transform parent = null)
     {
         GameObject go = Point(x, 1.6f, z, parent).gameObject;
         go.AddComponent<BoxCollider>();
+        Mesh(go);
         go.AddComponent<Toast>().toastUI = toast;
         Sound(go);
         return go;
@@ -48,15 +49,6 @@ public abstract class PropTest : GameTest
         Light l = Scenes.Make("Light", parent?.transform).AddComponent<Light>();
         l.enabled = on;
         return l;
-    }
-
-    protected static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
-
-    protected static MeshRenderer Mesh(GameObject go, string material = "")
-    {
-        MeshRenderer r = go.AddComponent<MeshRenderer>();
-        r.material = Mat(material);
-        return r;
     }
 
     protected static T Add<T>(GameObject go, params object[] fields) where T : Component => (T)Add(go, typeof(T), fields);

@@ -22,6 +22,7 @@ public class SaveTests : GameTest
     {
         GameObject doorObject = Scenes.Make("Barn Door", Scenes.Make("Barn Door Hinge").transform);
         doorObject.AddComponent<BoxCollider>();
+        Mesh(doorObject);
         doorObject.AddComponent<AudioSource>().playOnAwake = false;
         doorObject.AddComponent<Toast>();
         Door door = doorObject.AddComponent<Door>();
@@ -35,7 +36,7 @@ public class SaveTests : GameTest
 
         GameObject shovel = Scenes.Make("Shovel");
         shovel.transform.position = new Vector3(3f, 1f, 3f);
-        shovel.AddComponent<MeshRenderer>();
+        Mesh(shovel);
         shovel.AddComponent<BoxCollider>();
         InventoryItemPickup pickup = shovel.AddComponent<InventoryItemPickup>();
         pickup.itemName = "shovel";
@@ -43,7 +44,7 @@ public class SaveTests : GameTest
         pickup.descriptionID = "item_shovel_description";
 
         GameObject tape = Scenes.Make("Mines Tape");
-        tape.AddComponent<MeshRenderer>();
+        Mesh(tape);
         VO_Mines vo = tape.AddComponent<VO_Mines>();
         vo.displayNameID = "tape_deck_name";
         vo.spotlight = Scenes.Make("Spotlight", tape.transform).AddComponent<Light>();

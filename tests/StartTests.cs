@@ -124,7 +124,7 @@ public class StartTests : GameTest
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            GameObject toastUI = ToastPrefab();
+            GameObject toastUI = Scenes.ToastPrefab();
             Crate("Crate", new Vector3(0f, 1.6f, 2f), toastUI);
             Crate("Far Crate", new Vector3(4f, 1.6f, 0f), toastUI);
             Box("Wall", new Vector3(-2f, 1.6f, 0f));
@@ -201,15 +201,9 @@ public class StartTests : GameTest
     [Fact]
     public void J8_GlintsComeAndGoOnInteractablesWithinGlintRange()
     {
-        Material glint = new Material(Shader.Find("Glint"));
         Host.RegisterScene("compound", () =>
         {
             Scenes.Compound();
-            GlintHighlightManager manager = Scenes.Make("Glints").AddComponent<GlintHighlightManager>();
-            manager.transform.position = new Vector3(0f, 1f, 0f);
-            manager.glintRange = 3f;
-            manager.interval = 0.5f;
-            manager.glintMat = glint;
             // Behind the player, out of view: a crate in glint range, one beyond, a plain box.
             Crate("Crate", new Vector3(0f, 1.6f, -2f), null);
             Crate("Far Crate", new Vector3(0f, 1.6f, -6f), null);
@@ -218,7 +212,7 @@ public class StartTests : GameTest
         StartNewGame();
 
         Assert.NotNull(GameObject.Find("Crate").GetComponent<GlintHighlight>());
-        Assert.Same(glint.shader, Shown("Crate").shader);
+        Assert.Same(gc.pc.GetComponent<GlintHighlightManager>().glintMat.shader, Shown("Crate").shader);
         Assert.Null(GameObject.Find("Far Crate").GetComponent<GlintHighlight>());
         Assert.Null(GameObject.Find("Wall").GetComponent<GlintHighlight>());
 

@@ -23,7 +23,7 @@ static class Props
     {
         GameObject go = At(name, -30f);
         go.AddComponent<BoxCollider>();
-        go.AddComponent<MeshRenderer>();
+        go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
         return go.AddComponent<T>();
     }
 
@@ -66,7 +66,7 @@ static class Props
 
     public static T WithToast<T>(T c) where T : Component
     {
-        c.gameObject.AddComponent<Toast>().toastUI = Prefab<UIToast>("Toast").gameObject;
+        c.gameObject.AddComponent<Toast>().toastUI = Scenes.ToastPrefab();
         return c;
     }
 
@@ -85,12 +85,7 @@ static class Props
         Audio(n.gameObject, Scenes.Clip("page", 0.5f));
         n.gameObject.AddComponent<NotePage>().pageNum = 1;
         n.GetComponent<NotePage>().textID = "note_page_1";
-        GameObject ui = Scenes.MakeUI("Note UI", null);
-        Scenes.MakeImage("BG Image", ui.transform);
-        Scenes.MakeText("Note Text", ui.transform);
-        Scenes.MakeText("Page Text", ui.transform);
-        ui.AddComponent<UINote>().controlPrompts = new Transform[0];
-        Host.MakePrefab(n.noteUI = ui);
+        n.noteUI = Scenes.NotePrefab();
         n.methodToTrigger = "";
         n.displayNameID = n.unreadableTextID = "note_name";
         return n;

@@ -46,6 +46,8 @@ public class SystemsTests : GameTest, System.IDisposable
         BoxCollider box = go.AddComponent<BoxCollider>();
         box.size = size;
         box.isTrigger = trigger;
+        if (!trigger)
+            Mesh(go);
         return go;
     }
 
@@ -62,7 +64,7 @@ public class SystemsTests : GameTest, System.IDisposable
     /// <summary>The pregnancy test on a shelf in front of the player, with its achievement watcher.</summary>
     static void PregnancyTest()
     {
-        GameObject toastUI = ToastPrefab();
+        GameObject toastUI = Scenes.ToastPrefab();
         GameObject test = Box("Pregnancy Test", new Vector3(0f, 1.6f, 1.5f), new Vector3(0.3f, 0.3f, 0.3f));
         test.AddComponent<Toast>().toastUI = toastUI;
         ExaminableObject examinable = test.AddComponent<ExaminableObject>();
@@ -175,7 +177,7 @@ public class SystemsTests : GameTest, System.IDisposable
     [Fact]
     public void J29_DebugActionsDoTheirDeeds()
     {
-        StartCompound(() => { LockedDoorAhead(); Scenes.Make("Screenshot Key").AddComponent<Screenshot>(); });
+        StartCompound(() => LockedDoorAhead());
         Door door = Find<Door>();
         door.LockDoor();
         UIDebugMenu menu = Find<UIDebugMenu>();
