@@ -60,7 +60,7 @@ public abstract class GameTest : IDisposable
     protected static Material Mat(string name) => new Material(Shader.Find("Standard")) { name = name };
 
     /// <summary>A renderer with its material, as every seen object has in the scene.</summary>
-    protected static MeshRenderer Mesh(GameObject go, string material = "")
+    protected internal static MeshRenderer Mesh(GameObject go, string material = "")
     {
         MeshRenderer r = go.GetComponent<MeshRenderer>() ?? go.AddComponent<MeshRenderer>();
         r.material = Mat(material);

@@ -23,7 +23,7 @@ static class Props
     {
         GameObject go = At(name, -30f);
         go.AddComponent<BoxCollider>();
-        go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Standard"));
+        GameTest.Mesh(go);
         return go.AddComponent<T>();
     }
 
