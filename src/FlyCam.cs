@@ -74,9 +74,8 @@ public class FlyCam : MonoBehaviour
 		{
 			base.transform.position -= base.transform.up * climbSpeed * Time.deltaTime;
 		}
-		// GetButton is true on every held frame, so the lock flips each frame the button stays
-		// down.
-		if (ReInput.players.GetPlayer(0).GetButton("FlyCamLockCursor"))
+		// GetButtonDown is true only on the press, so the lock flips once per press.
+		if (ReInput.players.GetPlayer(0).GetButtonDown("FlyCamLockCursor"))
 		{
 			Screen.lockCursor = (!Screen.lockCursor ? true : false);
 		}

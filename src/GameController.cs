@@ -49,10 +49,11 @@ public class GameController : MonoBehaviour
 		else if(gc != null && gc != this) {
 			Debug.Log("destroying " + gameObject.name);
 			Destroy(gameObject);
+			// Destroy takes effect at the end of the frame, so the copy stops here rather than
+			// subscribing its own load handler.
+			return;
 		}
 
-		// These lookups still run on a copy that is about to be destroyed, because Destroy takes
-		// effect at the end of the frame.
 		strings = GetComponentInChildren<StringManager>();
 		music = GetComponentInChildren<MusicController>();
 		ambientAudio = GetComponentInChildren<AmbientAudioController>();
@@ -80,12 +81,12 @@ public class GameController : MonoBehaviour
 	
 	void Update ()
 	{
-		if(ReInput.players.GetPlayer(0).GetButton("DebugQuickSave"))
+		if(ReInput.players.GetPlayer(0).GetButtonDown("DebugQuickSave"))
 		{
 			SaveGame();
 		}
 
-		if(ReInput.players.GetPlayer(0).GetButton("DebugQuickLoad"))
+		if(ReInput.players.GetPlayer(0).GetButtonDown("DebugQuickLoad"))
 		{
 			LoadGame();
 		}

@@ -128,8 +128,9 @@ public class OptionsManager : MonoBehaviour
 		if(SceneManager.GetActiveScene().name == "main_menu")
 		{
 			ChangeLanguage(currentLanguage);
-			// Reloads the menu so that any text already shown picks up the new language.
-			SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+			// Reloads the menu through the controller's menu load, so that any text already shown
+			// picks up the new language.
+			GameController.gc.RestartGame();
 		}
 		else
 		{

@@ -55,10 +55,12 @@ public class BootTests : GameTest
             h.OnPointerExit(pointer);
         Assert.Equal(selectable.normalColor, selectable.text.color);
 
-        // Loading the menu again brings a second copy of the prefab, which destroys itself.
-        UnityEngine.SceneManagement.SceneManager.LoadScene("main_menu");
+        // Loading the menu again brings a second copy of the prefab, which destroys itself without
+        // setting the menu up a second time.
+        first.RestartGame();
         Run(0.2f);
         Assert.Single(Object.FindObjectsOfType<GameController>());
         Assert.Same(first, gc);
+        Assert.Single(Object.FindObjectsOfType<UIFadeIn>());
     }
 }

@@ -248,13 +248,19 @@ public class SystemsTests : GameTest, System.IDisposable
             File.Delete(shot);
         }
 
-        // Quick save, wander off, quick load.
+        // Quick save, wander off, quick load: each acts once, however long its key is held.
         player.position = new Vector3(3f, 1f, 4f);
-        Press("DebugQuickSave");
-        Assert.True(ES2.Exists(gc.save.saveFileName + "?tag=playerPos"));
+        logs.Clear();
+        InputHost.Hold("DebugQuickSave", true);
+        Run(0.2f);
+        InputHost.Hold("DebugQuickSave", false);
+        Assert.Single(logs, l => l.StartsWith("save objects loaded"));
         player.position = new Vector3(-5f, 1f, 0f);
-        Press("DebugQuickLoad");
+        InputHost.Hold("DebugQuickLoad", true);
+        Run(0.2f);
+        InputHost.Hold("DebugQuickLoad", false);
         Run(0.3f);
+        Assert.Single(logs, l => l == "Load Compound called");
         Assert.NotSame(player, gc.pc.transform);
         Assert.Equal(new Vector3(3f, 1f, 4f), gc.pc.transform.position);
     }
