@@ -115,9 +115,8 @@ public class Door : MonoBehaviour, IInteractable, IReceiveInventoryItem, IManage
 		case DoorPivotVector.Up:
 			pivotVector = Vector3.up;
 			break;
-		// Down also maps to Vector3.up, so Up and Down give the same hinge axis.
 		case DoorPivotVector.Down:
-			pivotVector = Vector3.up;
+			pivotVector = Vector3.down;
 			break;
 		}
 		// Whichever pose the scene starts in is taken as given, and the other is derived by
@@ -138,10 +137,11 @@ public class Door : MonoBehaviour, IInteractable, IReceiveInventoryItem, IManage
 
 	/// <summary>
 	/// When openTime is non-zero an open door starts closing by itself after that many seconds.
+	/// The count waits while the door swings, so a swing is never restarted midway.
 	/// </summary>
 	private void Update()
 	{
-		if (!open || !(openTime != 0f))
+		if (!open || !(openTime != 0f) || isLerping)
 		{
 			return;
 		}

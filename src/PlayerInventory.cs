@@ -76,11 +76,11 @@ public class PlayerInventory : MonoBehaviour, ISaveLoad
             }
 
             if (Rewired.ReInput.players.GetPlayer(0).GetButtonDown("Interact")) {
-                // An item is used only when a receiver was set. With an empty inventory, Interact
+                // An item is used only when a receiver was set. With no obtained item, Interact
                 // closes it instead.
-                if (ui.active && !inventoryOpenedThisFrame && inventory.Count > 0 && currentReceivingGameObject != null) {
+                if (ui.active && !inventoryOpenedThisFrame && inventory.Exists(i => i.obtained) && currentReceivingGameObject != null) {
                     UseCurrentItem();
-                } else if (ui.active && !inventoryOpenedThisFrame && inventory.Count <= 0) { 
+                } else if (ui.active && !inventoryOpenedThisFrame && !inventory.Exists(i => i.obtained)) { 
                     //if the player presses space without an item to use it closes
                     CloseInventory(true);
                 }
@@ -166,8 +166,8 @@ public class PlayerInventory : MonoBehaviour, ISaveLoad
     }
 
     public void UseCurrentItem() {
-        // The UI's selected slot indexes this list directly, so slot order must match list order.
-        InventoryItem item = inventory[ui.currentlySelectedSlot];
+        // The UI's selected slot indexes the obtained items, the only ones given slots.
+        InventoryItem item = inventory.FindAll(i => i.obtained)[ui.currentlySelectedSlot];
 
         //send to the game object to check if its valid
         currentReceivingGameObject.ReceiveInventoryItem(item);

@@ -95,11 +95,11 @@ public class UIInventory : MonoBehaviour, IManagedStrings
     {
         if (active)
         {
-            if (inventory.inventory.Count > 0)
+            // Slots are built only for obtained items, so the slot index counts those alone.
+            List<InventoryItem> obtainedItems = inventory.inventory.FindAll(item => item.obtained);
+            if (obtainedItems.Count > 0)
             {
-                // Indexes the full inventory list with the slot index, while slots are built only
-                // for obtained items.
-                descriptionText.text = inventory.inventory[currentlySelectedSlot].description;
+                descriptionText.text = obtainedItems[currentlySelectedSlot].description;
             }
         }
     }
@@ -110,15 +110,14 @@ public class UIInventory : MonoBehaviour, IManagedStrings
         {
             return;
         }
-        // Integer division already floors, so 5 items give 2 and 4 items give 2; the middle item
+        // Integer division already floors, so 5 obtained items give 2 and 4 give 2; the middle slot
         // starts selected.
-        int position = (int)Mathf.Floor(inventory.inventory.Count / 2);
+        int position = (int)Mathf.Floor(inventory.inventory.FindAll(item => item.obtained).Count / 2);
         currentlySelectedSlot = position;
 
         numSlots = 0;
 
-        // Items not yet obtained get no slot, so numSlots can be smaller than the inventory count
-        // while position is computed from the full count.
+        // Items not yet obtained get no slot, so numSlots can be smaller than the inventory count.
         foreach (InventoryItem item in inventory.inventory)
         {
             if (item.obtained)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Rewired;
@@ -260,16 +261,36 @@ public class InteractionTests : GameTest
         Assert.Equal("shovel", receiver.received.name);
         Assert.False(ui.active);
         Assert.Equal(State.Normal, PlayerState);
+
+        // Items listed but not yet obtained get no slot. With only those, Interact hands nothing over
+        // and closes; beside obtained ones, the selection and the item handed over follow those.
+        InventoryItem match = new InventoryItem("match", "A match.", false, false, null);
+        List<InventoryItem> carried = inventory.inventory;
+        inventory.inventory = new List<InventoryItem> { match };
+        Use(receiver);
+        Assert.Equal("You aren't carrying anything.", ui.descriptionText.text);
+        Press("Interact");
+        Assert.False(ui.active);
+        Assert.Equal("shovel", receiver.received.name);
+        inventory.inventory = carried;
+        carried.InsertRange(0, new[] { match, match });
+        Use(receiver);
+        Assert.Equal(1, ui.currentlySelectedSlot);
+        Assert.Equal("A small can of machine oil.", ui.descriptionText.text);
+        Press("Interact");
+        Assert.Equal("oilcan", receiver.received.name);
     }
 
     [Fact]
     public void J11_DoorsSwingAndLockedOnesTakeTheirKey()
     {
-        Door door = null, locked = null;
+        Door door = null, locked = null, down = null;
         StartCompound(() =>
         {
             door = MakeDoor<Door>("Shed Door", 0f, false);
             locked = MakeDoor<Door>("Office Door", 90f, true);
+            down = MakeDoor<Door>("Cellar Door", 180f, false);
+            down.pivotChoice = Door.DoorPivotVector.Down;
         });
 
         Use(door);
@@ -284,6 +305,10 @@ public class InteractionTests : GameTest
         Use(door);
         Run(1.1f);
         Assert.False(door.IsOpen());
+        // A Down hinge swings the other way.
+        Use(down);
+        Run(1.1f);
+        Assert.Equal(90f, down.transform.parent.eulerAngles.y, 1);
 
         Give("shovel", "key");
         Use(locked);
@@ -347,6 +372,11 @@ public class InteractionTests : GameTest
         Assert.True(timed.IsOpen());
         Run(1.5f);
         Assert.False(timed.IsOpen());
+        // An openTime shorter than the swing still lets the closing swing finish.
+        Set<Door>(timed, "openTime", 0.5f);
+        Use(timed);
+        Run(3f);
+        Assert.False(timed.IsOpen() || timed.IsBusy());
 
         Give("trailer_master_key", "key");
         Use(kept);
