@@ -111,10 +111,11 @@ public class ChapelDoorLock : MonoBehaviour, IInteractable, IReceiveInventoryIte
         hasBeenPlaced = ES2.Load<bool>(file + "?tag=ChapelDoorLock");
         Debug.Log("Loaded: ChapelDoorLock hasBeenPlaced: " + hasBeenPlaced);
 
-        // Restores the visible seal for a game saved after placement.
+        // Restores the visible seal and the dark ghost light for a game saved after placement.
         if(hasBeenPlaced)
         {
             sealTransform.GetComponent<MeshRenderer>().enabled = true;
+            ghostLight.enabled = false;
         }
     }
 }

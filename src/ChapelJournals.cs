@@ -107,6 +107,18 @@ public class ChapelJournals : MonoBehaviour, ISaveLoad
             journal3.GetComponent<Collider>().enabled = false;
             journal3.GetComponentInChildren<Light>().enabled = false;
         }
+        else
+        {
+            // The journals before the current one were read, so only the current one is shown.
+            Note[] journals = { journal1, journal2, journal3 };
+            for (int i = 0; i < journals.Length; i++)
+            {
+                bool current = i + 1 == currentJournal;
+                journals[i].GetComponent<MeshRenderer>().enabled = current;
+                journals[i].GetComponent<Collider>().enabled = current;
+                journals[i].GetComponentInChildren<Light>().enabled = current;
+            }
+        }
 
     }
 }

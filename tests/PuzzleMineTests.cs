@@ -89,6 +89,12 @@ public class PuzzleMineTests : PropTest
         Assert.True(jacket.birdParticleTrigger.farmShedVisited && body.note.GetComponent<Renderer>().enabled && body.note.GetComponent<Collider>().enabled);
         shelf.nearestLight.enabled = true;
         Assert.Equal(new[] { 1, 2, 3, 1 }.Select(k => S("ch_bookshelf_" + k)), new[] { 1, 2, 3, 4 }.Select(k => Ask(shelf)));
+
+        // A loaded game shows the placed seal with the ghost light out, and the door unlocked.
+        gc.SaveGame();
+        gc.LoadGame();
+        Run(0.5f);
+        Assert.False(seal.door.IsLocked() || seal.ghostLight.enabled || !seal.sealTransform.GetComponent<Renderer>().enabled);
     }
 
     Generator gen;

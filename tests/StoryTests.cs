@@ -228,6 +228,12 @@ public class StoryTests : GameTest
         Assert.Equal(new[] { true, false, false }, j.Select(Shown));
         Read(j[0]);
         Assert.Equal(new[] { false, true, false }, j.Select(Shown));
+        // A game loaded with the second journal current shows that one alone.
+        gc.SaveGame();
+        gc.LoadGame();
+        Run(0.5f);
+        j = new[] { journals.journal1, journals.journal2, journals.journal3 };
+        Assert.Equal(new[] { false, true, false }, j.Select(Shown));
         Read(j[1]);
         Read(j[2]);
         Run(0.2f);
