@@ -389,8 +389,12 @@ public class NoteMapTests : GameTest
     public void J30_ControlPromptsShowKeyOrGlyphWhileDisplayed()
     {
         InputHost.DeclareAction("Map", null, null, "Button Y");
+        InputHost.DeclareAction("Examine", "Mouse Left Button");
         StartCompound(() => { });
         UIMap map = Find<UIMap>();
+        // An action bound only to a mouse button shows that button's name.
+        ShowControllerGlyphs click = Scenes.MakePrompt("Prompt Examine", map.transform, "Examine");
+        click.displayed = true;
         ShowControllerGlyphs zoom = map.controlPrompts[0].GetComponent<ShowControllerGlyphs>();
         ShowControllerGlyphs close = map.controlPrompts[1].GetComponent<ShowControllerGlyphs>();
         ShowControllerGlyphsOld old = Scenes.Make("IMGUI Prompt").AddComponent<ShowControllerGlyphsOld>();
@@ -403,6 +407,7 @@ public class NoteMapTests : GameTest
         Assert.False(close.image.enabled);
         Assert.Equal("M", close.keyText.text);
         Assert.Equal("Mouse Wheel", zoom.keyText.text);
+        Assert.Equal("Mouse Left Button", click.keyText.text);
         Assert.Empty(GUI.drawn);
 
         InputHost.SetLastActiveController(ControllerType.Joystick);

@@ -93,16 +93,16 @@ namespace Rewired.Demos {
                 if (forceOverrideText) {
                     keyText.text = overrideText;
                 } else {
-                    // The key name is looked up again by action name in the keyboard map, not
-                    // taken from aem.
-                    keyText.text = ReInput.players.GetPlayer(0).controllers.maps.GetFirstButtonMapWithAction(ControllerType.Keyboard, showGlyphHelpForAction, true).elementIdentifierName;
+                    // aem is the keyboard binding, or the mouse one when the keyboard has none.
+                    keyText.text = aem.elementIdentifierName;
                 }
             } else {
                 image.enabled = true;
                 keyText.enabled = false;
                 bg.enabled = false;
-                // Get the glyph based on the Controller hardware type. This is used for joysticks.
-                Sprite glyph = ControllerGlyphs.GetGlyph((controller as Joystick).hardwareTypeGuid, aem.elementIdentifierId, aem.axisRange);
+                // Get the glyph based on the Controller hardware type. This is used for joysticks;
+                // other controllers have no glyph.
+                Sprite glyph = controller is Joystick ? ControllerGlyphs.GetGlyph((controller as Joystick).hardwareTypeGuid, aem.elementIdentifierId, aem.axisRange) : null;
                 if (glyph == null) {
                     // Glyph not found
                     return;
