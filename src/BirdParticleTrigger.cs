@@ -56,7 +56,7 @@ public class BirdParticleTrigger : MonoBehaviour, ISaveLoad
         if (hasBeenTriggered)
         {
             // Already played before saving, so it is removed without replaying.
-            Destroy(particleSystem);
+            Destroy(particleSystem.gameObject);
             Destroy(this.gameObject);
         }
     }

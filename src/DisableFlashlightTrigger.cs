@@ -26,11 +26,11 @@ public class DisableFlashlightTrigger : MonoBehaviour
     public IEnumerator FlickerLight(bool stayOnWhenComplete) {
         float timeSinceStarted = 0;
 
-        // The counter only adds one frame's deltaTime per step while each wait lasts 0.05–0.3 s,
-        // so the flicker runs far longer than half a second.
+        // Each wait of 0.05–0.3 s is added to the counter, so the flicker lasts about half a second.
         while (timeSinceStarted < 0.5) {
-            timeSinceStarted += Time.deltaTime;
-            yield return new WaitForSeconds(UnityEngine.Random.Range(0.05f, 0.3f));
+            float wait = UnityEngine.Random.Range(0.05f, 0.3f);
+            timeSinceStarted += wait;
+            yield return new WaitForSeconds(wait);
             flashlight.flashLight.enabled = !flashlight.flashLight.enabled;
         }
 

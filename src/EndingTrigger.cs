@@ -25,8 +25,9 @@ public class EndingTrigger : MonoBehaviour
     }
 
     void OnTriggerEnter(Collider collider) {
-        // Not guarded by triggered, so every entry by the player replays the timeline.
-        if (collider.CompareTag("Player")) {
+        // Guarded by triggered, so only the first entry by the player plays the timeline.
+        if (collider.CompareTag("Player") && !triggered) {
+            triggered = true;
 
             if (SteamManager.Initialized) {
                 GameController.gc.steamStats.UnlockAchievementByName(SteamStatsAndAchievements.Achievement.ACH_REACH_MORNING);

@@ -89,9 +89,8 @@ public class UIMainMenu : MonoBehaviour
 
         if (ES2.Exists(GameController.gc.save.saveFileName) == false)
         {
-            // Color takes components from 0 to 1, so values like 32 and 255 clamp to 1, giving
-            // opaque white.
-            continueGame.GetComponentInChildren<Text>().color = new Color(32, 32, 32, 255);//set text color to be outlined only, making button uninteractable
+            // Color takes components from 0 to 1, so the 0-255 values are divided by 255.
+            continueGame.GetComponentInChildren<Text>().color = new Color(32 / 255f, 32 / 255f, 32 / 255f, 1f);//set text color to be outlined only, making button uninteractable
             continueGame.interactable = false;
             // Navigation is a struct, so it is copied, edited and assigned back; editing the
             // property directly would change nothing.

@@ -80,7 +80,7 @@ public class UIPadlock : MonoBehaviour
         }
 
         if (lerping) {
-            currentLerpTime += Time.deltaTime;
+            currentLerpTime += Time.unscaledDeltaTime;
             if (currentLerpTime > lerpTime) {
                 currentLerpTime = lerpTime;
             }
