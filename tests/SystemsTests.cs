@@ -255,6 +255,7 @@ public class SystemsTests : GameTest, System.IDisposable
         Run(0.2f);
         InputHost.Hold("DebugQuickSave", false);
         Assert.Single(logs, l => l.StartsWith("save objects loaded"));
+        Assert.True(ES2.Exists(gc.save.saveFileName + "?tag=playerPos"));
         player.position = new Vector3(-5f, 1f, 0f);
         InputHost.Hold("DebugQuickLoad", true);
         Run(0.2f);
