@@ -102,7 +102,7 @@ namespace Rewired.Demos {
                 bg.enabled = false;
                 // Get the glyph based on the Controller hardware type. This is used for joysticks;
                 // other controllers have no glyph.
-                Sprite glyph = controller is Joystick ? ControllerGlyphs.GetGlyph((controller as Joystick).hardwareTypeGuid, aem.elementIdentifierId, aem.axisRange) : null;
+                Sprite glyph = controller is Joystick joystick ? ControllerGlyphs.GetGlyph(joystick.hardwareTypeGuid, aem.elementIdentifierId, aem.axisRange) : null;
                 if (glyph == null) {
                     // Glyph not found
                     return;
