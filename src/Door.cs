@@ -97,7 +97,7 @@ public class Door : MonoBehaviour, IInteractable, IReceiveInventoryItem, IManage
 		audio = GetComponent<AudioSource>();
 		isLerping = false;
 		busy = false;
-		pivot = base.transform.parent;
+		pivot = transform.parent;
 		switch (pivotChoice)
 		{
 		case DoorPivotVector.Forward:
@@ -125,7 +125,7 @@ public class Door : MonoBehaviour, IInteractable, IReceiveInventoryItem, IManage
 		{
 			open = true;
 			openRotation = pivot.rotation;
-			closedRotation = pivot.rotation * Quaternion.AngleAxis(0f - openAngle, pivotVector);
+			closedRotation = pivot.rotation * Quaternion.AngleAxis(-openAngle, pivotVector);
 		}
 		else
 		{
@@ -141,7 +141,7 @@ public class Door : MonoBehaviour, IInteractable, IReceiveInventoryItem, IManage
 	/// </summary>
 	private void Update()
 	{
-		if (!open || !(openTime != 0f) || isLerping)
+		if (!open || openTime == 0f || isLerping)
 		{
 			return;
 		}
@@ -173,13 +173,13 @@ public class Door : MonoBehaviour, IInteractable, IReceiveInventoryItem, IManage
 			pivot.rotation = Quaternion.Lerp(openRotation, closedRotation, progress);
 			// Plays a random clip whenever the source is silent during the swing, so short clips
 			// can repeat.
-			if ((double)progress <= 1.0 && !audio.isPlaying && closeSounds.Length > 0)
+			if (progress <= 1f && !audio.isPlaying && closeSounds.Length > 0)
 			{
 				int soundIndex = Random.Range(0, closeSounds.Length);
 				audio.PlayOneShot(closeSounds[soundIndex]);
 			}
 			// The collider is off from halfway until the swing ends, then turned back on.
-			if ((double)progress >= 0.5 && col.enabled)
+			if (progress >= 0.5f && col.enabled)
 			{
 				col.enabled = false;
 			}
@@ -198,16 +198,16 @@ public class Door : MonoBehaviour, IInteractable, IReceiveInventoryItem, IManage
 			float elapsed = Time.time - timeStartedTransitioning;
 			float progress = elapsed / transitionTime;
 			pivot.rotation = Quaternion.Lerp(closedRotation, openRotation, progress);
-			if ((double)progress <= 1.0 && !audio.isPlaying && openSounds.Length > 0)
+			if (progress <= 1f && !audio.isPlaying && openSounds.Length > 0)
 			{
 				int soundIndex = Random.Range(0, openSounds.Length);
 				audio.PlayOneShot(openSounds[soundIndex]);
 			}
-			if ((double)progress >= 0.5 && col.enabled)
+			if (progress >= 0.5f && col.enabled)
 			{
 				col.enabled = false;
 			}
-			if ((double)progress >= 1.0)
+			if (progress >= 1f)
 			{
 				open = true;
 				busy = false;

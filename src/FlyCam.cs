@@ -47,37 +47,37 @@ public class FlyCam : MonoBehaviour
 		// past vertical over many frames.
 		rotationY = Mathf.Clamp(rotationY, -90f, 90f);
 		// Yaw is applied before pitch and both compose onto the current local rotation.
-		base.transform.localRotation *= Quaternion.Euler(0f, rotationX, 0f);
-		base.transform.localRotation *= Quaternion.Euler(0f - rotationY, 0f, 0f);
+		transform.localRotation *= Quaternion.Euler(0f, rotationX, 0f);
+		transform.localRotation *= Quaternion.Euler(-rotationY, 0f, 0f);
 		// With defaults, sprint moves at 10 * 3 = 30 units per second and slow mode at 10 * 0.25 =
 		// 2.5; sprint wins if both are held.
 		if (ReInput.players.GetPlayer(0).GetButton("Sprint"))
 		{
-			base.transform.position += base.transform.forward * (normalMoveSpeed * fastMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * Time.deltaTime;
-			base.transform.position += base.transform.right * (normalMoveSpeed * fastMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * Time.deltaTime;
+			transform.position += transform.forward * (normalMoveSpeed * fastMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * Time.deltaTime;
+			transform.position += transform.right * (normalMoveSpeed * fastMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * Time.deltaTime;
 		}
 		else if (ReInput.players.GetPlayer(0).GetButton("FlyCamSlow"))
 		{
-			base.transform.position += base.transform.forward * (normalMoveSpeed * slowMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * Time.deltaTime;
-			base.transform.position += base.transform.right * (normalMoveSpeed * slowMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * Time.deltaTime;
+			transform.position += transform.forward * (normalMoveSpeed * slowMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * Time.deltaTime;
+			transform.position += transform.right * (normalMoveSpeed * slowMoveFactor) * ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * Time.deltaTime;
 		}
 		else
 		{
-			base.transform.position += base.transform.forward * normalMoveSpeed * ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * Time.deltaTime;
-			base.transform.position += base.transform.right * normalMoveSpeed * ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * Time.deltaTime;
+			transform.position += transform.forward * normalMoveSpeed * ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * Time.deltaTime;
+			transform.position += transform.right * normalMoveSpeed * ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * Time.deltaTime;
 		}
 		if (ReInput.players.GetPlayer(0).GetButton("FlyCamUp"))
 		{
-			base.transform.position += base.transform.up * climbSpeed * Time.deltaTime;
+			transform.position += transform.up * climbSpeed * Time.deltaTime;
 		}
 		if (ReInput.players.GetPlayer(0).GetButton("FlyCamDown"))
 		{
-			base.transform.position -= base.transform.up * climbSpeed * Time.deltaTime;
+			transform.position -= transform.up * climbSpeed * Time.deltaTime;
 		}
 		// GetButtonDown is true only on the press, so the lock flips once per press.
 		if (ReInput.players.GetPlayer(0).GetButtonDown("FlyCamLockCursor"))
 		{
-			Screen.lockCursor = (!Screen.lockCursor ? true : false);
+			Screen.lockCursor = !Screen.lockCursor;
 		}
 	}
 }

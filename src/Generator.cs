@@ -114,14 +114,14 @@ public class Generator : MonoBehaviour, IInteractable, IReceiveInventoryItem, IM
 	/// </summary>
 	public void OnSave(string file)
 	{
-		ES2.Save(active, file + "?tag=generator_" + base.transform.parent.name + "_active");
-		Debug.Log("Saving: generator_" + base.transform.parent.name + "_active");
+		ES2.Save(active, file + "?tag=generator_" + transform.parent.name + "_active");
+		Debug.Log("Saving: generator_" + transform.parent.name + "_active");
 	}
 
 	public void OnLoad(string file)
 	{
-		active = ES2.Load<bool>(file + "?tag=generator_" + base.transform.parent.name + "_active");
-		Debug.Log("Loading: generator_" + base.transform.parent.name + "_active");
+		active = ES2.Load<bool>(file + "?tag=generator_" + transform.parent.name + "_active");
+		Debug.Log("Loading: generator_" + transform.parent.name + "_active");
 		// A loaded running generator skips the startup sound, but the loop still waits for the
 		// startup clip's length.
 		if (active)
