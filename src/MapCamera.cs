@@ -12,7 +12,6 @@ public class MapCamera : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        Shader unlitShader = Shader.Find("Unlit/Texture");
         map = FindObjectOfType<UIMap>();
         thisCamera = GetComponent<Camera>();
     }

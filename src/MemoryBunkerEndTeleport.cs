@@ -26,9 +26,8 @@ public class MemoryBunkerEndTeleport : MonoBehaviour
             bunkerWallOpen.gameObject.SetActive(false);
             // The closed wall is a new instance placed at the open wall's position with identity
             // rotation, so any rotation the open wall had is not carried over.
-            Transform bunker = Instantiate(bunkerWallClosed, b_Pos, Quaternion.identity, b_Parent);
+            Instantiate(bunkerWallClosed, b_Pos, Quaternion.identity, b_Parent);
             
-            Vector3 c_Pos = origChapel.position;
             origChapel.gameObject.SetActive(false);
             burnedChapel.gameObject.SetActive(true);
 

@@ -60,11 +60,11 @@ public class MemoryTrigger5 : MonoBehaviour
 
     //set lighting back to day
     headLight1.enabled = false;
-    headLight2.enabled = false;;
+    headLight2.enabled = false;
     tailLight1.enabled = false;
     tailLight2.enabled = false;
     doorLight1.enabled = true;
-    doorLight2.enabled = true;;
+    doorLight2.enabled = true;
     moonLight.enabled = false;
 
     //unlock one door

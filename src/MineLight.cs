@@ -65,12 +65,12 @@ public class MineLight : MonoBehaviour, ISaveLoad
     public void OnSave(string file)
     {
         // The tag includes the object name, so each light needs a unique name.
-        ES2.Save(lightRestored, file + "?tag=" + "" + gameObject.name + "_" + "lightRestored"); ;
+        ES2.Save(lightRestored, file + "?tag=" + gameObject.name + "_lightRestored");
     }
 
     public void OnLoad(string file)
     {
-        lightRestored = ES2.Load<bool>(file + "?tag=" + "" + gameObject.name + "_" + "lightRestored");
+        lightRestored = ES2.Load<bool>(file + "?tag=" + gameObject.name + "_lightRestored");
         light.enabled = lightRestored;
     }
 

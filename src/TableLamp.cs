@@ -88,13 +88,13 @@ public class TableLamp : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoa
     {
         // The tag uses the object name, so lamp names must be unique or their saves share one
         // entry.
-        ES2.Save(active, file + "?tag=" + "" + gameObject.name + "_" + "active");
+        ES2.Save(active, file + "?tag=" + gameObject.name + "_active");
         Debug.Log("Saved: " + gameObject.name + "+active= " + active);
     }
 
     public void OnLoad(string file)
     {
-        active = ES2.Load<bool>(file + "?tag=" + "" + gameObject.name + "_" + "active");
+        active = ES2.Load<bool>(file + "?tag=" + gameObject.name + "_active");
         Debug.Log("Loaded: " + gameObject.name + "_active= " + active);
 
         // Loading restores the light and shade without checking the generator, so a lamp saved as

@@ -18,7 +18,7 @@ public class TriggerPregnancyTestAchievement : MonoBehaviour
 		}
 		if (achieved)
 		{
-			Object.Destroy(this);
+			Destroy(this);
 		}
 	}
 
@@ -34,7 +34,7 @@ public class TriggerPregnancyTestAchievement : MonoBehaviour
 			{
 				GameController.gc.steamStats.UnlockAchievementByName(SteamStatsAndAchievements.Achievement.ACH_PREGNANCY_TEST);
 			}
-			Object.Destroy(this);
+			Destroy(this);
 		}
 	}
 }

@@ -33,8 +33,7 @@ public class UIDebugMenu : MonoBehaviour
 		buttons = GetComponentsInChildren<Button>();
 		active = false;
 		image.enabled = false;
-		Button[] menuButtons = buttons;
-		foreach (Button button in menuButtons)
+		foreach (Button button in buttons)
 		{
 			button.gameObject.SetActive(false);
 		}
@@ -51,8 +50,7 @@ public class UIDebugMenu : MonoBehaviour
 	{
 		active = true;
 		image.enabled = true;
-		Button[] menuButtons = buttons;
-		foreach (Button button in menuButtons)
+		foreach (Button button in buttons)
 		{
 			button.gameObject.SetActive(true);
 		}
@@ -64,8 +62,7 @@ public class UIDebugMenu : MonoBehaviour
 	{
 		active = false;
 		image.enabled = false;
-		Button[] menuButtons = buttons;
-		foreach (Button button in menuButtons)
+		foreach (Button button in buttons)
 		{
 			button.gameObject.SetActive(false);
 		}
@@ -83,7 +80,7 @@ public class UIDebugMenu : MonoBehaviour
 		RaycastHit hitInfo;
 		if (Physics.Raycast(ray, out hitInfo, GameController.gc.pc.interactRange))
 		{
-			if ((bool)hitInfo.transform.GetComponent<Door>())
+			if (hitInfo.transform.GetComponent<Door>())
 			{
 				Door door = hitInfo.transform.GetComponent<Door>();
 				door.UnlockDoor();
@@ -98,12 +95,12 @@ public class UIDebugMenu : MonoBehaviour
 
 	public void DebugGiveFlashlightBatteries()
 	{
-		Object.FindObjectOfType<Flashlight>().hasBatteries = true;
+		FindObjectOfType<Flashlight>().hasBatteries = true;
 	}
 
 	public void DebugGiveMap()
 	{
-		UIMap map = Object.FindObjectOfType<UIMap>();
+		UIMap map = FindObjectOfType<UIMap>();
 		map.obtained = true;
 	}
 

@@ -112,7 +112,7 @@ public class UIInventory : MonoBehaviour, IManagedStrings
         }
         // Integer division already floors, so 5 obtained items give 2 and 4 give 2; the middle slot
         // starts selected.
-        int position = (int)Mathf.Floor(inventory.inventory.FindAll(item => item.obtained).Count / 2);
+        int position = inventory.inventory.FindAll(item => item.obtained).Count / 2;
         currentlySelectedSlot = position;
 
         numSlots = 0;
