@@ -73,8 +73,6 @@ public class CornfieldDirtPatch : MonoBehaviour, IInteractable, IReceiveInventor
                 dugMesh.GetComponent<MeshRenderer>().enabled = true;
                 hasBeenDug = true;
 
-                hasBeenDug = true;
-
                 // The reward is built from the localized description, so LoadStrings must have run
                 // before digging for the text to be translated.
                 InventoryItem devilLeaf = new InventoryItem(itemName, item_description, true, false, sprite);

@@ -68,8 +68,6 @@ public class LightingManager : MonoBehaviour, ISaveLoad
 
     public void SetLightingToSunset()
     {
-        currentTimeOfDay = TimeOfDay.Sunset;
-
         directionalLight.color = sunsetDirectionalColor;
         RenderSettings.ambientLight = sunsetAmbientColor;
         RenderSettings.skybox = sunsetSkybox;

@@ -69,7 +69,6 @@ public class TV : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoad
 
             light.enabled = false;
             tvStatic.GetComponent<MeshRenderer>().enabled = false;
-            return;
         }
         else
         {
@@ -77,7 +76,6 @@ public class TV : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoad
 
             light.enabled = true;
             tvStatic.GetComponent<MeshRenderer>().enabled = true;
-            return;
         }
     }
 
@@ -106,13 +104,11 @@ public class TV : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoad
         // inspector value.
         if (active)
         {
-            active = true;
             light.enabled = true;
             tvStatic.GetComponent<MeshRenderer>().enabled = true;
         }
         else
         {
-            active = false;
             light.enabled = false;
             tvStatic.GetComponent<MeshRenderer>().enabled = false;
         }

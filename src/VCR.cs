@@ -51,12 +51,10 @@ public class VCR : MonoBehaviour, IInteractable, IManagedStrings, IReceiveInvent
             // Only the first viewing needs the tape; once hasBeenWatched is set, interacting
             // replays without it.
             GameController.gc.pc.inventory.OpenInventoryWithReceivingItem(this);
-            return;
         }
         else
         {
             StartCoroutine(PlayTape());
-            return;
         }
     }
 

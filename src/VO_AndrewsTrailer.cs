@@ -57,11 +57,6 @@ public class VO_AndrewsTrailer : MonoBehaviour, IInteractable, IManagedStrings, 
             // left mid-sequence.
             GameController.gc.UnlockTapeAndCheckProgress();
             StartCoroutine(PlayVOSequence());
-            return;
-        }
-        else
-        {
-            return;
         }
     }
 
@@ -105,7 +100,7 @@ public class VO_AndrewsTrailer : MonoBehaviour, IInteractable, IManagedStrings, 
         }
         if (turnTableLightBackOn)
         {
-            tableLight.enabled = true; ;
+            tableLight.enabled = true;
         }
 
         // The button light and emissive material are switched off so the button reads as used;

@@ -55,11 +55,6 @@ public class VO_Bunker : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoa
         {
             GameController.gc.UnlockTapeAndCheckProgress();
             StartCoroutine(PlayVOSequence());
-            return;
-        }
-        else
-        {
-            return;
         }
     }
 

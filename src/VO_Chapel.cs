@@ -49,11 +49,6 @@ public class VO_Chapel : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoa
         {
             GameController.gc.UnlockTapeAndCheckProgress();
             StartCoroutine(PlayVOSequence());
-            return;
-        }
-        else
-        {
-            return;
         }
     }
 
