@@ -75,8 +75,8 @@ public class CornfieldDirtPatch : MonoBehaviour, IInteractable, IReceiveInventor
 
                 // The reward is built from the localized description, so LoadStrings must have run
                 // before digging for the text to be translated.
-                InventoryItem devilLeaf = new InventoryItem(itemName, item_description, true, false, sprite);
-                GameController.gc.pc.inventory.AddToInventory(devilLeaf);
+                InventoryItem cornLeaf = new InventoryItem(itemName, item_description, true, false, sprite);
+                GameController.gc.pc.inventory.AddToInventory(cornLeaf);
 
                 break;
             default:

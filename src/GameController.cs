@@ -255,9 +255,9 @@ public class GameController : MonoBehaviour
 			timeSinceStarted += Time.deltaTime;
 			float perc = timeSinceStarted / length;
 
-			float increment = Mathf.Lerp(0,1,perc);
+			float alpha = Mathf.Lerp(0,1,perc);
 
-			Color color = new Color(0, 0, 0, increment);
+			Color color = new Color(0, 0, 0, alpha);
 			fadeToBlackImage.color = color;
 
 			yield return null;

@@ -6,8 +6,8 @@ public class InitCompound : MonoBehaviour {
 	void Awake () {
 		// Instantiates the prefab only while GameController.gc is still unset.
 		if (GameController.gc == null) {
-			GameObject col = Instantiate (gcPrefab).gameObject;	
-			Debug.Log ("gc is null, instantiating " + col.name);
+			GameObject gcObject = Instantiate (gcPrefab).gameObject;	
+			Debug.Log ("gc is null, instantiating " + gcObject.name);
 		} 
 	}
 	

@@ -25,16 +25,16 @@ public class IntroCamera : MonoBehaviour
     void FixedUpdate()
     {
         if (isLerping) {
-            float t_timeSinceStarted = Time.time - timeStartedTransitioning;
+            float timeSinceStarted = Time.time - timeStartedTransitioning;
             // Fraction done; e.g. 2 s into a 4 s transition is 0.5, and values past 1 end the
             // move.
-            float t_percentageComplete = t_timeSinceStarted / transitionTime;
+            float percentageComplete = timeSinceStarted / transitionTime;
 
             // Start and end positions are read every step, so moving either transform changes the
             // path.
-            transform.position = Vector3.Lerp(cameraStart.position, cameraEnd.position, t_percentageComplete);
+            transform.position = Vector3.Lerp(cameraStart.position, cameraEnd.position, percentageComplete);
 
-            if (t_percentageComplete >= 1f) {
+            if (percentageComplete >= 1f) {
                 busy = false;
                 isLerping = false;
             }

@@ -18,8 +18,8 @@ public class LerpColor : MonoBehaviour
     {
         // Sine swings from -1 to 1 and Color.Lerp clamps, so the colour holds at startColor for
         // half of each cycle. A full cycle takes 2π × period seconds.
-        float theta = Mathf.Sin(Time.timeSinceLevelLoad / period);
-        Color newColor = Color.Lerp(startColor, endColor, theta);
+        float blend = Mathf.Sin(Time.timeSinceLevelLoad / period);
+        Color newColor = Color.Lerp(startColor, endColor, blend);
         overlay.color = newColor;
     }
 }

@@ -22,17 +22,17 @@ public class MapCamera : MonoBehaviour
         if (map.active)
         {
             //zoooommmmmmm
-            float mouseDeltaZ = Rewired.ReInput.players.GetPlayer(0).GetAxis("Map Zoom") * zSensitivity;
-            thisCamera.orthographicSize += mouseDeltaZ;
+            float zoomDelta = Rewired.ReInput.players.GetPlayer(0).GetAxis("Map Zoom") * zSensitivity;
+            thisCamera.orthographicSize += zoomDelta;
             // Zoom is held between orthographic sizes 170 and 190.
             thisCamera.orthographicSize = Mathf.Clamp(thisCamera.orthographicSize, 170f, 190f);
 
             //move around
-            float mouseDeltaX = Rewired.ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * xSensitivity;
-            float mouseDeltaY = Rewired.ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * ySensitivity;
+            float panX = Rewired.ReInput.players.GetPlayer(0).GetAxis("Move Horizontal") * xSensitivity;
+            float panZ = Rewired.ReInput.players.GetPlayer(0).GetAxis("Move Vertical") * ySensitivity;
             // Position is held to x 75–375 and z 50–450. The vertical input moves world z, and
             // height y is kept.
-            transform.position = new Vector3(Mathf.Clamp(transform.position.x + mouseDeltaX, 75, 375), transform.position.y, Mathf.Clamp(transform.position.z + mouseDeltaY, 50, 450));
+            transform.position = new Vector3(Mathf.Clamp(transform.position.x + panX, 75, 375), transform.position.y, Mathf.Clamp(transform.position.z + panZ, 50, 450));
         }
     }
 }

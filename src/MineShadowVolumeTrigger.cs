@@ -53,7 +53,7 @@ public class MineShadowVolumeTrigger : MonoBehaviour
     /// </summary>
     public bool IsPlayerEntering()
     {
-        bool isPositive = false;
+        bool isBelow = false;
         switch (thisTriggerAxis)
         {
             case TriggerAxis.X:
@@ -61,11 +61,11 @@ public class MineShadowVolumeTrigger : MonoBehaviour
             // Equal positions count as not entering.
             if(playerTransform.position.x < transform.position.x)
             {
-                isPositive = true;
+                isBelow = true;
             }
             else
             {
-                isPositive = false;
+                isBelow = false;
             }
             break;
 
@@ -73,11 +73,11 @@ public class MineShadowVolumeTrigger : MonoBehaviour
             Debug.Log(playerTransform.position.y + " " + transform);
             if(playerTransform.position.y < transform.position.y)
             {
-                isPositive = true;
+                isBelow = true;
             }
             else
             {
-                isPositive = false;
+                isBelow = false;
             }
             break;
 
@@ -85,24 +85,24 @@ public class MineShadowVolumeTrigger : MonoBehaviour
             Debug.Log(playerTransform.position.z + " " + transform);
             if(playerTransform.position.z < transform.position.z)
             {
-                isPositive = true;
+                isBelow = true;
             }
             else
             {
-                isPositive = false;
+                isBelow = false;
             }
             break;
 
             default:
-            return isPositive;
+            return isBelow;
         }
         if (flipAxis == true)
         {
-            return !(isPositive);
+            return !(isBelow);
         }
         else
         {
-            return isPositive;
+            return isBelow;
         }
 
     }

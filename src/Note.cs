@@ -45,12 +45,12 @@ public class Note : MonoBehaviour, IInteractable, IManagedStrings, ISaveLoad
 
         // Pages are reordered by pageNum, so pageNum 1 goes to slot 0. Page numbers must be unique
         // and run from 1 to the page count.
-        NotePage[] temp = new NotePage[pages.Length];
-        foreach(NotePage n in pages) {
-            int index = n.pageNum - 1;
-            temp[index] = n;
+        NotePage[] orderedPages = new NotePage[pages.Length];
+        foreach(NotePage page in pages) {
+            int index = page.pageNum - 1;
+            orderedPages[index] = page;
         }
-        pages = temp;
+        pages = orderedPages;
 
         totalPages = pages.Length;
     }

@@ -16,7 +16,7 @@ public class PlayerInventory : MonoBehaviour, ISaveLoad
     /// </summary>
     private bool inventoryOpenedThisFrame;
     private bool inventoryClosedThisFrame;
-    private IReceiveInventoryItem currentReceivingGameObject;
+    private IReceiveInventoryItem currentReceiver;
 
     //items
     public Sprite matchSprite;
@@ -34,7 +34,7 @@ public class PlayerInventory : MonoBehaviour, ISaveLoad
         ui = FindObjectOfType<UIInventory>();
         map = FindObjectOfType<UIMap>();
         inventoryOpenedThisFrame = false;
-        currentReceivingGameObject = null;
+        currentReceiver = null;
         audioSource = GetComponent<AudioSource>();
     }
     private void Start() {
@@ -78,7 +78,7 @@ public class PlayerInventory : MonoBehaviour, ISaveLoad
             if (Rewired.ReInput.players.GetPlayer(0).GetButtonDown("Interact")) {
                 // An item is used only when a receiver was set. With no obtained item, Interact
                 // closes it instead.
-                if (ui.active && !inventoryOpenedThisFrame && inventory.Exists(i => i.obtained) && currentReceivingGameObject != null) {
+                if (ui.active && !inventoryOpenedThisFrame && inventory.Exists(i => i.obtained) && currentReceiver != null) {
                     UseCurrentItem();
                 } else if (ui.active && !inventoryOpenedThisFrame && !inventory.Exists(i => i.obtained)) { 
                     //if the player presses space without an item to use it closes
@@ -155,12 +155,12 @@ public class PlayerInventory : MonoBehaviour, ISaveLoad
     }
 
     public void OpenInventoryWithReceivingItem(IReceiveInventoryItem obj) {
-        currentReceivingGameObject = obj;
+        currentReceiver = obj;
         OpenInventory();
     }
 
     public void CloseInventory(bool returnControl) {
-        currentReceivingGameObject = null;
+        currentReceiver = null;
         ui.CloseInventory(returnControl);
         inventoryClosedThisFrame = true;
     }
@@ -170,7 +170,7 @@ public class PlayerInventory : MonoBehaviour, ISaveLoad
         InventoryItem item = inventory.FindAll(i => i.obtained)[ui.currentlySelectedSlot];
 
         //send to the game object to check if its valid
-        currentReceivingGameObject.ReceiveInventoryItem(item);
+        currentReceiver.ReceiveInventoryItem(item);
         // The inventory closes and control returns whatever the receiver did with the item.
         CloseInventory(true);
     }

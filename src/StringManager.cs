@@ -60,10 +60,10 @@ public class StringManager : MonoBehaviour
             // text content becomes the value.
             if (reader.HasAttributes)
             {
-                string tempString = reader.GetAttribute(0);
-                string tempProcessed = reader.ReadString();
+                string id = reader.GetAttribute(0);
+                string text = reader.ReadString();
                 // A duplicate id throws, so the table must be empty before each read.
-                gameStrings.Add(tempString, tempProcessed);
+                gameStrings.Add(id, text);
             }
         }
     }

@@ -3,22 +3,22 @@ using UnityEngine.UI;
 
 public class UIInteract : MonoBehaviour {
 
-    private PlayerInteract pi;
+    private PlayerInteract playerInteract;
 
     public Text interactText;
 
 	// Use this for initialization
 	void Awake () {
-	    // Requires an object tagged "Player" with a PlayerInteract at Awake, otherwise pi stays
+	    // Requires an object tagged "Player" with a PlayerInteract at Awake, otherwise playerInteract stays
 	    // null and OnGUI throws.
-	    pi = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerInteract>();
+	    playerInteract = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerInteract>();
 	}
 
     void OnGUI()
     {
-        if (pi.currentHighlightedObject != null)
+        if (playerInteract.currentHighlightedObject != null)
         {
-            interactText.text = pi.currentObjectName;
+            interactText.text = playerInteract.currentObjectName;
         }
         else
         {

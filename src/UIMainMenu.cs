@@ -219,8 +219,8 @@ public class UIMainMenu : MonoBehaviour
         {
             timeSinceStarted += Time.deltaTime;
             float perc = timeSinceStarted/length;
-            float increment = Mathf.Lerp(0f, 1f, perc);
-            Color color = new Color (0,0,0,increment);
+            float alpha = Mathf.Lerp(0f, 1f, perc);
+            Color color = new Color (0,0,0,alpha);
 
             fadeToBlackImage.color = color;
 

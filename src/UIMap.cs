@@ -65,10 +65,10 @@ public class UIMap : MonoBehaviour, ISaveLoad {
             }
             // Positive zoom input shrinks the scale; scale stays between 1 and 3 whatever the
             // sensitivity.
-            float scale = ReInput.players.GetPlayer(0).GetAxis("Map Zoom")*zSensitivity;
+            float zoomDelta = ReInput.players.GetPlayer(0).GetAxis("Map Zoom")*zSensitivity;
 
-            float x = Mathf.Clamp(image.rectTransform.localScale.x-scale, 1f, 3f);
-            float y = Mathf.Clamp(image.rectTransform.localScale.y-scale, 1f, 3f);
+            float x = Mathf.Clamp(image.rectTransform.localScale.x-zoomDelta, 1f, 3f);
+            float y = Mathf.Clamp(image.rectTransform.localScale.y-zoomDelta, 1f, 3f);
 
             image.rectTransform.localScale = new Vector3(x,y,image.rectTransform.localScale.z);
         }

@@ -128,9 +128,9 @@ public class UIOptionsMenu : MonoBehaviour
     public void GenerateResolutionSlider()
     {
         resolutionArray = Screen.resolutions;
-        int resolutions = resolutionArray.Length;
+        int resolutionCount = resolutionArray.Length;
         resolutionSlider.minValue = 0;
-        resolutionSlider.maxValue = resolutions-1;
+        resolutionSlider.maxValue = resolutionCount-1;
         // Resolutions are matched on width and height only, so the first entry with that size wins
         // whatever its refresh rate.
         resolutionSlider.value = GetValueFromResolution(UnityEngine.Screen.currentResolution.width, UnityEngine.Screen.currentResolution.height);
@@ -313,8 +313,8 @@ public class UIOptionsMenu : MonoBehaviour
                 timeSinceStarted += Time.deltaTime;
                 float perc = timeSinceStarted / length;
 
-                float increment = Mathf.Lerp(0f, 1f, perc);
-                Color color = new Color(0, 0, 0, increment);
+                float alpha = Mathf.Lerp(0f, 1f, perc);
+                Color color = new Color(0, 0, 0, alpha);
                 fadeToBlackImage.color = color;
                 yield return null;
             }

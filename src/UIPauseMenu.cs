@@ -126,8 +126,8 @@ public class UIPauseMenu : MonoBehaviour
                 timeSinceStarted += Time.deltaTime;
                 float perc = timeSinceStarted / length;
 
-                float increment = Mathf.Lerp(0f, 1f, perc);
-                Color color = new Color(0, 0, 0, increment);
+                float alpha = Mathf.Lerp(0f, 1f, perc);
+                Color color = new Color(0, 0, 0, alpha);
                 fadeToBlackImage.color = color;
                 yield return null;
             }

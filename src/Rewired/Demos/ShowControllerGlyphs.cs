@@ -71,14 +71,14 @@ namespace Rewired.Demos {
             if (p == null || controller == null || action == null) return;
 
             // Get the current action map and get the first ActionElementMap with this action
-            ControllerType removedtype = controller.type;
+            ControllerType lookupType = controller.type;
             // A mouse user is shown the keyboard binding. The mouse map is searched only when the
             // keyboard has no binding for the action.
-            if (removedtype == ControllerType.Mouse) removedtype = ControllerType.Keyboard;
+            if (lookupType == ControllerType.Mouse) lookupType = ControllerType.Keyboard;
 
-            ActionElementMap aem = p.controllers.maps.GetFirstElementMapWithAction(removedtype, action.id, true);
+            ActionElementMap aem = p.controllers.maps.GetFirstElementMapWithAction(lookupType, action.id, true);
             if (aem == null) {
-                if (removedtype == ControllerType.Keyboard) {
+                if (lookupType == ControllerType.Keyboard) {
                     aem = p.controllers.maps.GetFirstElementMapWithAction(ControllerType.Mouse, action.id, true);
                 }
                 if (aem == null) {
