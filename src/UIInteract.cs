@@ -9,8 +9,8 @@ public class UIInteract : MonoBehaviour {
 
 	// Use this for initialization
 	void Awake () {
-	    // Requires an object tagged "Player" with a PlayerInteract at Awake, otherwise playerInteract stays
-	    // null and OnGUI throws.
+	    // Requires an object tagged "Player" with a PlayerInteract at Awake, otherwise
+	    // playerInteract stays null and OnGUI throws.
 	    playerInteract = GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerInteract>();
 	}
 
